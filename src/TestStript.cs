@@ -1,0 +1,38 @@
+using Battle;
+using Managers;
+using UnityEngine;
+using UnityEngine.AI;
+
+class TestStript : Singleton<TestStript>
+{
+    bool isTrue=false;
+    public void Test()
+    {
+
+        Vector3 pos = new Vector3(0, 0, 0);
+
+        int areaMask = NavMesh.GetAreaFromName("Walkable");
+        NavMeshHit hit;
+        if (UnityEngine.AI.NavMesh.SamplePosition(pos, out hit, 0.1f, areaMask)) {
+            Vector3 a = hit.position;
+        }
+    }
+    /// <summary>
+    /// Returns the Level of the first grading whose star range contains start. When none matches,
+    /// it returns the Level of the last grading. Gradings must not be empty, or g stays null.
+    /// </summary>
+    private int getGradLevel(int start)
+    {
+        GradingDefine g = null;
+        for (int i = 0; i < DataManager.Instance.Gradings.Count; ++i)
+        {
+            g = DataManager.Instance.Gradings[i];
+
+            if (g.MinStars <= start && g.MaxStars >= start)
+            {
+                return g.Level;
+            }
+        }
+        return g.Level;
+    }
+}
