@@ -151,7 +151,7 @@ public class AudioManager : MonoBehaviour
 
     private void UpdateUserData(float value, string key)
     {
-        NetControl.Instance.UpdateUserInfo(value, key);
+        NetControl.Instance.UpdateUserInfo(value, key, 1);
     }
 
     public void playButtonSound()
