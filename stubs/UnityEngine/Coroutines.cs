@@ -257,19 +257,16 @@ namespace UnityEngine
         public static ILogger unityLogger { get; } = new Logger();
         static void Write(string level, object message)
         {
+            string text = ToText(message);
             var w = EngineHost.Log;
-            if (w == null) return;
-            lock (w) w.WriteLine(level == null ? ToText(message) : level + ": " + ToText(message));
+            if (w != null) lock (w) w.WriteLine(level == null ? text : level + ": " + text);
+            try { Application.RaiseLog(text, level == null ? LogType.Log : level == "Warning" ? LogType.Warning : level == "Exception" ? LogType.Exception : level == "Assert" ? LogType.Assert : LogType.Error); }
+            catch { }
         }
         static string ToText(object message)
         {
             if (message == null) return "Null";
             if (message is string s) return s;
-            if (message is IEnumerable e && !(message is string))
-            {
-                // Unity prints the type name for collections; keep that.
-                return message.ToString();
-            }
             return message.ToString();
         }
         public static void Log(object message) => Write(null, message);

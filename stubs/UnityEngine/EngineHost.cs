@@ -113,7 +113,12 @@ namespace UnityEngine
             {
                 Tick(dt);
                 simulated += dt;
-                if (Volatile.Read(ref PendingRequests) > 0) Thread.Sleep(2);
+                // while a request is in flight, frames keep pace with the clock so timers stay believable
+                if (Volatile.Read(ref PendingRequests) > 0)
+                {
+                    int ahead = (int)((simulated - sw.Elapsed.TotalSeconds) * 1000);
+                    Thread.Sleep(Math.Max(1, ahead));
+                }
             }
             while ((Volatile.Read(ref PendingRequests) > 0 || s_PendingScene != null)
                    && simulated < maxSeconds && sw.Elapsed.TotalSeconds < maxSeconds);
@@ -129,7 +134,7 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++)
             {
                 Tick(dt);
-                if (Volatile.Read(ref PendingRequests) > 0) Thread.Sleep(1);
+                if (Volatile.Read(ref PendingRequests) > 0) Thread.Sleep((int)(dt * 1000));
             }
         }
 

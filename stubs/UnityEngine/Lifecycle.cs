@@ -245,7 +245,6 @@ namespace UnityEngine
                 if (c.m_DestroyPending) return; c.m_DestroyPending = true;
             }
             s_PendingDestroy.Add(obj);
-            if (!EngineHost.s_InFrame) ProcessDestroys();
         }
 
         internal static void ProcessDestroys()

@@ -70,6 +70,7 @@ namespace UnityEngine
             if (jo["name"] == null) jo["name"] = defaultName;
             var root = BuildObject(jo, null, ctx, false);
             ctx.Root = root;
+            Rectify(root, false);
             ApplyPending(ctx);
             return root;
         }
@@ -79,6 +80,7 @@ namespace UnityEngine
             var ctx = new Ctx { File = file, Roots = new List<GameObject>() };
             if (jo["roots"] is JArray arr)
                 foreach (var r in arr.OfType<JObject>()) ctx.Roots.Add(BuildObject(r, null, ctx, false));
+            foreach (var r in ctx.Roots) Rectify(r, false);
             ApplyPending(ctx);
             return ctx.Roots;
         }
@@ -150,6 +152,20 @@ namespace UnityEngine
             if (j["children"] is JArray kids)
                 foreach (var k in kids.OfType<JObject>()) BuildObject(k, go.m_Transform, ctx, go.m_Transform is RectTransform);
             return go;
+        }
+
+        /// <summary>UI objects get a RectTransform: those under a UI parent and those holding UI below them.</summary>
+        static bool Rectify(GameObject go, bool parentRect)
+        {
+            bool rect = parentRect || go.m_Transform is RectTransform;
+            bool below = false;
+            foreach (var ch in go.m_Transform.m_Children.ToArray()) below |= Rectify(ch.m_GameObject, rect);
+            if ((rect || below) && !(go.m_Transform is RectTransform) && go.m_Transform.GetType() == typeof(Transform))
+            {
+                Lifecycle.ReplaceTransform(go, new RectTransform());
+                foreach (var ch in go.m_Transform.m_Children.ToArray()) Rectify(ch.m_GameObject, true);
+            }
+            return go.m_Transform is RectTransform;
         }
 
         // ---------------- fields ----------------
@@ -414,7 +430,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(Decl))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (TryClone(f.GetValue(s), map, depth, out var v)) f.SetValue(d, v);
                 }
