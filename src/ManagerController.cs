@@ -71,10 +71,12 @@ public static class ManagerController
         }
         NetControl.Instance.setUserPower(value, (bool result) =>
         {
-            if (result)
+            if (!result)
             {
-                TiliChange?.Invoke(GameData.player_data.Data.Tili);
+                //服务器拒绝, the local change is taken back
+                GameData.player_data.Data.Tili -= value;
             }
+            TiliChange?.Invoke(GameData.player_data.Data.Tili);
         });
     }
 
