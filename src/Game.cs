@@ -111,12 +111,14 @@ public class Game : MonoBehaviour
         {
             return;
         }
-        DamagePopup popup = DamagePopup.Create(damagePopup, at.transform.position + Vector3.up * 2, text, false);
-        GameRole role = at.GetComponent<GameRole>();
-        if (role && role.Item_camp == 0)
+        // From the pool (as DamagePopup.Create, but reusing the popups it despawns there).
+        Transform item = PoolManager.Pools["fightpool"].Spawn(damagePopup, at.transform.position + Vector3.up * 2, Quaternion.identity);
+        if (item == null)
         {
-            popup.Setup(text, false, true);
+            return;
         }
+        GameRole role = at.GetComponent<GameRole>();
+        item.GetComponent<DamagePopup>().Setup(text, false, role && role.Item_camp == 0);
     }
 
     public void flytofuhuo(Vector3 screenPos)

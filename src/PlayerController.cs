@@ -65,11 +65,9 @@ public class PlayerController : GameRole
         if (target)
         {
             chest_target = null;
-            if (Attack_target != target)
-            {
-                Attack_target = target;
-                setSoliderAtkTarget(target);
-            }
+            Attack_target = target;
+            // Soldiers whose own target is gone get a new one from the same army.
+            setSoliderAtkTarget(target);
             Attack(target);
             return;
         }

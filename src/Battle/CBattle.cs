@@ -161,13 +161,28 @@ namespace Battle
                 {
                     continue;
                 }
-                if (late)
+                // While the hero hits a chest (no GameRole), Soldier.Detection has no camp to
+                // compare with: the soldier drops its own target and keeps formation.
+                GameObject herotarget = soldier.Hero.Attack_target;
+                if (herotarget && herotarget.GetComponent<GameRole>() == null)
                 {
-                    soldier.OnLateUpdate(dt);
+                    soldier.Attack_target = null;
                 }
-                else
+                // Each soldier runs on its own, as its own Update would.
+                try
                 {
-                    soldier.OnUpdate(dt);
+                    if (late)
+                    {
+                        soldier.OnLateUpdate(dt);
+                    }
+                    else
+                    {
+                        soldier.OnUpdate(dt);
+                    }
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogError(e);
                 }
             }
         }
