@@ -137,6 +137,7 @@ public class Gameconfig
     public float fuhuoinvincible = 3;
     //新手引导电脑的兵
     public int guideenemysolider = 3;
+    public float guideenemyhp = 300;
     #endregion
 
     #region 标签和名称

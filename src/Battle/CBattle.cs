@@ -574,6 +574,9 @@ namespace Battle
             GameObject obj = HeroManager.CreateEnemyMeth(guideEnemyCount, pos.x, pos.z, "敌军" + (guideEnemyCount + 1));
             guideEnemyCount++;
             Enemy enemy = obj.GetComponent<Enemy>();
+            enemy.Max_hp = Gameconfig.Instance.guideenemyhp;
+            enemy.Cur_hp = enemy.Max_hp;
+            enemy.setTopHptext();
             for (int i = 0; i < Gameconfig.Instance.guideenemysolider; i++)
             {
                 GiveSolider(enemy, null);
