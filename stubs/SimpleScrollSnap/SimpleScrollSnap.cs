@@ -80,6 +80,10 @@ namespace DanielLochner.Assets.SimpleScrollSnap
             onPanelChanging.Invoke();
         }
 
+        /// <summary>A swipe to the next / previous panel.</summary>
+        public void GoToNextPanel() => GoToPanel(targetPanel + 1);
+        public void GoToPreviousPanel() => GoToPanel(targetPanel - 1);
+
         private void Update()
         {
             if (!moving) return;

@@ -202,20 +202,29 @@ namespace UnityEngine
         public static string Show()
         {
             var sb = new StringBuilder();
-            foreach (var r in Lifecycle.s_Roots.ToArray()) ShowTree(r, 0, sb);
+            foreach (var r in Lifecycle.s_Roots.ToArray()) ShowTree(r, 0, sb, Segment(Lifecycle.s_Roots, r));
             return sb.ToString();
         }
 
-        static bool ShowTree(GameObject go, int depth, StringBuilder sb)
+        // A path segment: the name, with "#k" for the k-th (k > 1) of same-named siblings.
+        static string Segment(IEnumerable<GameObject> siblings, GameObject go)
+        {
+            int k = 0;
+            foreach (var o in siblings) { if (o.m_Name == go.m_Name && !o.m_Destroyed && o.activeInHierarchy) k++; if (o == go) break; }
+            return k > 1 ? go.m_Name + "#" + k : go.m_Name;
+        }
+        static IEnumerable<GameObject> Children(GameObject go) { foreach (var ch in go.m_Transform.m_Children.ToArray()) yield return ch.m_GameObject; }
+
+        static bool ShowTree(GameObject go, int depth, StringBuilder sb, string path)
         {
             if (go.m_Destroyed || !go.activeInHierarchy) return false;
             var cg = go.GetComponent<CanvasGroup>();
             if (cg != null && cg.enabled && cg.alpha <= 0f) return false;
             string desc = Describe(go);
             var sub = new StringBuilder();
-            foreach (var ch in go.m_Transform.m_Children.ToArray()) ShowTree(ch.m_GameObject, depth + 1, sub);
+            foreach (var ch in Children(go)) ShowTree(ch, depth + 1, sub, path + "/" + Segment(Children(go), ch));
             if (desc.Length == 0 && sub.Length == 0) return false;
-            sb.Append(' ', depth * 2).Append(Lifecycle.PathOf(go));
+            sb.Append(' ', depth * 2).Append(path);
             if (desc.Length > 0) sb.Append(' ').Append(desc);
             sb.Append('\n').Append(sub);
             return true;
@@ -286,7 +295,17 @@ namespace UnityEngine
         static GameObject FindByPath(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            return Lifecycle.FindPath(path.Trim().Trim('/').Split('/'));
+            IEnumerable<GameObject> level = Lifecycle.s_Roots.ToArray();
+            GameObject found = null;
+            foreach (var part in path.Trim().Trim('/').Split('/'))
+            {
+                found = null;
+                foreach (var o in level)
+                    if (!o.m_Destroyed && o.activeInHierarchy && Segment(level, o) == part) { found = o; break; }
+                if (found == null) return null;
+                level = Children(found);
+            }
+            return found;
         }
 
         static void EnsureEventSystem()
