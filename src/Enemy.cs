@@ -5,9 +5,8 @@ using UnityEngine.AI;
 using UnityEngine.UI;
 
 /// <summary>
-/// 电脑大哥. Its brain is picked on Init: an AI already on the prefab (e.g. GuideAi), else one
-/// drawn by weight from the level's AI table: a BaseAI kind when the define names one (ZHAI, WSAI,
-/// MFAI, GuideAi), otherwise the FSM with that define.
+/// 电脑大哥. It thinks with the FSM, given an AI define drawn by weight from the level's AI table,
+/// unless a BaseAI (the guide's GuideAi) is already on it.
 /// </summary>
 public class Enemy : GameRole
 {
@@ -51,34 +50,18 @@ public class Enemy : GameRole
 
     void SetAI()
     {
+        // A BaseAI placed on the hero by the guide (GuideAi) runs on its own; every other computer
+        // hero thinks with the FSM and the level's AI define.
         BaseAI ai = GetComponent<BaseAI>();
-        if (ai == null && GetComponent<FSM>() == null)
-        {
-            AIDefine define = Ai.AIManager.Instance.getRandomAIDefin(CBattle.Instance.LevelType);
-            switch (define.name)
-            {
-                case "ZHAI":
-                    ai = gameObject.AddComponent<ZHAI>();
-                    break;
-                case "WSAI":
-                    ai = gameObject.AddComponent<WSAI>();
-                    break;
-                case "MFAI":
-                    ai = gameObject.AddComponent<MFAI>();
-                    break;
-                case "GuideAi":
-                    ai = gameObject.AddComponent<GuideAi>();
-                    break;
-                default:
-                    // Define is set before the FSM's Start, where its states read it.
-                    FSM fsm = gameObject.AddComponent<FSM>();
-                    fsm.Define = define;
-                    break;
-            }
-        }
         if (ai != null)
         {
             ai.InitData();
+        }
+        else if (GetComponent<FSM>() == null)
+        {
+            // Define is set before the FSM's Start, where its states read it.
+            FSM fsm = gameObject.AddComponent<FSM>();
+            fsm.Define = Ai.AIManager.Instance.getRandomAIDefin(CBattle.Instance.LevelType);
         }
     }
 

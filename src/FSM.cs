@@ -84,9 +84,9 @@ public class FSM : MonoBehaviour
     public Res getRangRes()
     {
         // Searches three times SeekRadius. The last argument is true only while the soldier list
-        // is not full. Only resources in state None count.
+        // is not full. Only resources in state Wait count.
         var res = FindContrller.Instance.getMinRes(transform.position, parameter.SeekRadius*3,!owner.issoliderlistMax());
-        if (res == null || res.State != ResState.None)
+        if (res == null || res.State != ResState.Wait)
         {
             return null;
         }
@@ -151,7 +151,7 @@ public class FSM : MonoBehaviour
     }
 
     /// <summary>
-    /// A resource counts only while it exists, is in state None and lies inside the safe area.
+    /// A resource counts only while it exists, is in state Wait and lies inside the safe area.
     /// </summary>
     public bool isResTargetExist(Res res)
     {
@@ -161,7 +161,7 @@ public class FSM : MonoBehaviour
         }
         else
         {
-            if (res.State != ResState.None || !res.IsInSecurity)
+            if (res.State != ResState.Wait || !res.IsInSecurity)
             {
                 return false;
             }

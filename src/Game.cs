@@ -90,6 +90,29 @@ public class Game : MonoBehaviour
         }
     }
 
+    //小兵: each hero's soldiers think (Soldier.OnUpdate) and turn their bars (OnLateUpdate)
+    private void Update()
+    {
+        foreach (GameRole hero in CBattle.Instance.HeroManager.Hero_List.ToArray())
+        {
+            foreach (Soldier soldier in hero.soliderlist.ToArray())
+            {
+                soldier.OnUpdate(Time.deltaTime);
+            }
+        }
+    }
+
+    private void LateUpdate()
+    {
+        foreach (GameRole hero in CBattle.Instance.HeroManager.Hero_List.ToArray())
+        {
+            foreach (Soldier soldier in hero.soliderlist.ToArray())
+            {
+                soldier.OnLateUpdate(Time.deltaTime);
+            }
+        }
+    }
+
     /// <summary>
     /// A pooled copy of Prefabs/prefabName (a soldier "id+quality" or a skill pickup "skill"+n).
     /// </summary>

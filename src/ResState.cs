@@ -1,10 +1,9 @@
 /// <summary>
-/// 资源状态. Res sets Wait when it is placed; the FSM states look for resources in None. Both mean
-/// "lying on the map, free to take", so None is the same value as Wait; Picked is taken.
+/// 资源状态: Res sets Wait when it is placed (free to take) and Picked once taken.
 /// </summary>
 public enum ResState
 {
+    None,
     Wait,
-    None = Wait,
     Picked,
 }

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 namespace Battle
 {
     /// <summary>
-    /// 一局战斗: starts the HUD, the pickups and the heroes, ticks them and the soldiers, shrinks
+    /// 一局战斗: starts the HUD, the pickups and the heroes, ticks them (Game ticks the soldiers), shrinks
     /// the safe box (the map outside it hurts), and ends the match when one hero is left, the player
     /// gives up after dying, or the final phase runs out. In the guide level it also walks the guide
     /// steps 1..7.
@@ -35,7 +35,6 @@ namespace Battle
         private float blacktimer;
         private int fuhuotimes;
         private bool started;
-        private List<Soldier> tickSoldiers = new List<Soldier>();
         private int guideEnemyCount;
 
         private void Awake()
@@ -123,7 +122,6 @@ namespace Battle
             Game.instance.gametime = (int)gametimer;
             BattleResManager.OnUpdate(dt);
             HeroManager.OnUpdate(dt);
-            TickSoldiers(dt, false);
             if (levelType == LEVEL_TYPE.Guide)
             {
                 UpdateGuide();
@@ -132,58 +130,6 @@ namespace Battle
             {
                 UpdateShrink(dt);
                 UpdateBlackArea(dt);
-            }
-        }
-
-        private void LateUpdate()
-        {
-            if (Game.instance == null || Game.instance.gameover)
-            {
-                return;
-            }
-            TickSoldiers(Time.deltaTime, true);
-        }
-
-        /// <summary>
-        /// Soldier.OnUpdate/OnLateUpdate for every soldier of a living hero.
-        /// </summary>
-        private void TickSoldiers(float dt, bool late)
-        {
-            tickSoldiers.Clear();
-            for (int i = 0; i < HeroManager.Hero_List.Count; i++)
-            {
-                tickSoldiers.AddRange(HeroManager.Hero_List[i].soliderlist);
-            }
-            for (int i = 0; i < tickSoldiers.Count; i++)
-            {
-                Soldier soldier = tickSoldiers[i];
-                if (!soldier || soldier.is_die || !soldier.gameObject.activeSelf)
-                {
-                    continue;
-                }
-                // While the hero hits a chest (no GameRole), Soldier.Detection has no camp to
-                // compare with: the soldier drops its own target and keeps formation.
-                GameObject herotarget = soldier.Hero.Attack_target;
-                if (herotarget && herotarget.GetComponent<GameRole>() == null)
-                {
-                    soldier.Attack_target = null;
-                }
-                // Each soldier runs on its own, as its own Update would.
-                try
-                {
-                    if (late)
-                    {
-                        soldier.OnLateUpdate(dt);
-                    }
-                    else
-                    {
-                        soldier.OnUpdate(dt);
-                    }
-                }
-                catch (System.Exception e)
-                {
-                    Debug.LogError(e);
-                }
             }
         }
 
