@@ -150,6 +150,8 @@ namespace UnityEngine
                 catch (Exception e) { Lifecycle.LogException(e); co.m_Done = true; continue; }
                 if (ready) Step(co);
             }
+            // A request whose coroutine was stopped (or died with its object) is no longer waited for.
+            foreach (var co in s_All) if (co.m_Done) (co.m_Wait as Networking.UnityWebRequestAsyncOperation)?.Release();
             s_All.RemoveAll(c => c.m_Done);
         }
 
