@@ -55,7 +55,8 @@ public static class ManagerController
 
     /// <summary>
     /// Adds value stamina through the server, which answers the new stamina and the seconds to
-    /// the next refill. 0 only refreshes: it asks the server once the refill time has run out.
+    /// the next refill. 0 only refreshes; its reply reaches listeners that subscribe after the call
+    /// (TiliControll refreshes in OnEnable, before its Start subscribes).
     /// </summary>
     public static void changeTili(int value)
     {
@@ -65,10 +66,6 @@ public static class ManagerController
             data.Tili += value;
         }
         TiliChange?.Invoke(data.Tili);
-        if (value == 0 && (data.Tili >= Gameconfig.Instance.max_tili || data.Tili_left_time > 0))
-        {
-            return;
-        }
         NetControl.Instance.setUserPower(value, (bool result) =>
         {
             if (!result)
