@@ -36,6 +36,7 @@ public class RewardView : UIBase
     }
     //初始化奖励宝箱
     private void InitRewardBox(){
+        foreach (Transform child in rewardContent.transform) Destroy(child.gameObject);
         List<RewardList> list = GameData.reward_data.Data;
         int count = list.Count;
         // Runs from the last entry down to index 0, so children are added highest tier first; each

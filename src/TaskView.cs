@@ -18,8 +18,7 @@ public class TaskView : UIBase
 
     private void Awake()
     {
-        // Updates are ignored unless isShow is set. Nothing here sets it, so the list refreshes
-        // only through Show.
+        // Updates are ignored until the panel has been shown.
         EventDispatcher.Instace.addEventListener("task_update", TaskUpdate);
         UIManager._instance.ScreenNotchAdaptation(gameObject.GetComponent<RectTransform>());
     }
@@ -27,6 +26,7 @@ public class TaskView : UIBase
     public override void Show(object[] data = null, bool needblack = false)
     {
         base.Show(data, needblack);
+        isShow = true;
         InitList();
     }
     public void InitList()

@@ -43,6 +43,7 @@ namespace GameServer
         public int BindType;
         public JObject WxInfo;
         public JArray WithdrawLog = new JArray();
+        public long RenamedAt;        // unix seconds of the last rename; another waits 15 minutes
     }
 
     public class GameState
@@ -452,7 +453,12 @@ namespace GameServer
             {
                 return Fail("昵称太长");
             }
+            if (p.RenamedAt > 0 && Now - p.RenamedAt < 15 * 60)
+            {
+                return Fail("两次修改需要间隔15分钟");
+            }
             p.Info["name"] = name;
+            p.RenamedAt = Now;
             return Ok(new JObject { ["name"] = name });
         }
 
