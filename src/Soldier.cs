@@ -319,8 +319,8 @@ public class Soldier : GameRole
                 {
                     GameRole mytargetrole = Attack_target.GetComponent<GameRole>();
                     // Drops the current target when it is no longer on the same camp as the hero's
-                    // target, or when it is invisible.
-                    if (mytargetrole.Item_camp != tartolerole.Item_camp || mytargetrole.invisible)//阵营不同或者隐身
+                    // target (a chest has none), or when it is invisible.
+                    if (tartolerole == null || mytargetrole.Item_camp != tartolerole.Item_camp || mytargetrole.invisible)//阵营不同或者隐身
                         Attack_target = null;
                     else
                     {

@@ -154,3 +154,30 @@ public class FightRuleTests
         Assert.True(hero.atkfactorForever > 0 || hero.Maxsolidernumber > 5 || hero.Cur_hp == hero.Max_hp);
     }
 }
+
+/// <summary>The battle as a person plays it: the army level from the battle page.</summary>
+public class FightTests : IClassFixture<ServerFixture>
+{
+    readonly ServerFixture server;
+    public FightTests(ServerFixture server) { this.server = server; }
+    const string Start = "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/MainBattleUI/ArmyStartBtn";
+    const string Hud = "Canvas/ThirdRoot/fightui/";
+
+    [Fact]
+    public void SprintLocksItsButtonWithACountdownWhileTheStickMovesTheHero()
+    {
+        var screens = new Device(server).Play("wait 2", Start, "wait 2", "stick 1 0", "click " + Hud + "JipaoBtn", "show");
+        Assert.Contains(Hud + "JipaoBtn [button disabled]", screens[0]);
+        Assert.Contains(Hud + "JipaoBtn/Countdown", screens[0]);
+    }
+
+    [Fact]
+    public void ComputerHeroesFightOnTheirOwnAndTheHudCountsThoseLeft()
+    {
+        var device = new Device(server);
+        var screens = device.Play("wait 2", Start, "wait 2", "show", "wait 100", "show");
+        Assert.Contains(Hud + "Remain \"剩余：10\"", screens[0]);
+        Assert.DoesNotContain(Hud + "Remain \"剩余：10\"", screens[1]);
+        Assert.DoesNotContain("Exception", device.Errors);
+    }
+}
