@@ -447,7 +447,15 @@ namespace Battle
                 int star = Gameconfig.Instance.GetFightStar(Game.instance.Rank);
                 if (star != 0)
                 {
-                    NetControl.Instance.setUserStart(star);
+                    // 段位提升: the grade-up panel when the new star total reaches a higher grade
+                    int oldlevel = GradingManager.Instance.GetGradingDefine(GameData.player_data.Data.Star).Level;
+                    NetControl.Instance.setUserStart(star, ok =>
+                    {
+                        if (ok && UIManager._instance && GradingManager.Instance.GetGradingDefine(GameData.player_data.Data.Star).Level > oldlevel)
+                        {
+                            UIManager._instance.Show(UIModel.GradUpPanel, null, true);
+                        }
+                    });
                 }
                 ManagerController.saveTask("play");
             }
