@@ -26,6 +26,7 @@ public class EquipmentUIView : UIBase
     /// <param name="evt"></param>
     void EquipUpdate(Event evt)
     {
+        equip = GameLogin.Instance.GetEquipmentCount(panel_data[0].ToString());
         UpdateAndShow();
     }
 

@@ -87,7 +87,7 @@ public class KnapsackUIView : UIBase
                         GameObject go;
                         go = GameObject.Instantiate(knapsack_item, knapsack_content.transform);
                         go.SetActive(true);
-                        go.GetComponent<KnapsackItem>().Init(new object[]{0,EquipLists[i - itemfragCount]});
+                        go.GetComponent<KnapsackItem>().Init(new object[]{1,EquipLists[i - itemfragCount]});
                     }
                 }
                 else if (i >= itemRoleCount)
@@ -116,7 +116,7 @@ public class KnapsackUIView : UIBase
                         }
                         GameObject go = knapsack_content.transform.GetChild(i).gameObject;
                         go.SetActive(true);
-                        go.GetComponent<KnapsackItem>().Init(new object[]{0,EquipLists[i - itemfragCount]});
+                        go.GetComponent<KnapsackItem>().Init(new object[]{1,EquipLists[i - itemfragCount]});
                     }
                 }
             }

@@ -1,0 +1,230 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The role and soldier pages (issue 6), as a person uses them through the host.</summary>
+public class DevelopmentTests : IClassFixture<ServerFixture>
+{
+    internal const string Role = "Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Role_Development/";
+    internal const string Soldier = "Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Soldier_Development/SoldierList/SoldierItem(Clone)";
+    const string Coins = "Canvas/TopUI/PlayerData/Coin/Num";
+    readonly ServerFixture server;
+    public DevelopmentTests(ServerFixture server) { this.server = server; }
+
+    [Fact]
+    public void BrowsingShowsEachRolesStats()
+    {
+        var s = new Device(server).Play("show", "click " + Role + "NextRoleBtn", "show",
+            "click " + Role + "NextRoleBtn", "click " + Role + "NextRoleBtn", "click " + Role + "NextRoleBtn", "click " + Role + "NextRoleBtn", "show");
+        Assert.Contains("RoleName \"骑士\"", s[0]);
+        Assert.Contains("Fighting \"100\"", s[0]);
+        Assert.Contains("StrengthLevel \"等级：1 带兵数15\"", s[0]);
+        Assert.Contains("Quality <img role_quality_0>", s[0]);
+        Assert.Contains("RoleName \"射手\"", s[1]);
+        Assert.Contains("ClockTimes \"当前观看次数0/3\"", s[1]);
+        Assert.Contains("RoleName \"牧师\"", s[2]);
+        Assert.Contains("TotalClockTimes \"观看10次视频解锁\"", s[2]);
+    }
+
+    [Fact]
+    public void WatchedVideosUnlockTheRoleWhichIsUsedAndKept()
+    {
+        var device = new Device(server);
+        var s = device.Play("click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "show",
+            "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "show");
+        Assert.Contains("ClockTimes \"当前观看次数1/3\"", s[0]);
+        Assert.Contains(Role + "UseBox/UpBtn", s[1]);
+        var again = device.Play("show");
+        Assert.Contains("RoleName \"射手\"", again[0]);
+        Assert.Contains(Role + "UseBox/UpBtn", again[0]);
+    }
+
+    [Fact]
+    public void AVideoClosedEarlyCountsNothing()
+    {
+        var device = new Device(server);
+        device.Env["UNITY_AD_CLOSED"] = "1";
+        var s = device.Play("click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "show");
+        Assert.Contains("ClockTimes \"当前观看次数0/3\"", s[0]);
+    }
+
+    [Fact]
+    public void UseSwitchesBackToAnUnlockedRole()
+    {
+        var device = new Device(server);
+        device.Play("click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2",
+            "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "click " + Role + "UnlockBox/UnlockBtn", "wait 2");
+        var s = device.Play("click " + Role + "PrevRoleBtn", "show", "click " + Role + "LockBox/UseBtn", "show");
+        Assert.Contains("RoleName \"骑士\"", s[0]);
+        Assert.Contains(Role + "LockBox/UseBtn", s[0]);
+        Assert.Contains(Role + "UseBox/UpBtn", s[1]);
+        Assert.Contains("RoleName \"骑士\"", device.Play("show")[0]);
+    }
+
+    [Fact]
+    public void UpgradePaysCoinsAndIsKept()
+    {
+        var device = new Device(server);
+        var s = device.Play("click " + Role + "UseBox/UpBtn", "show");
+        Assert.Contains("Level \"lv:2\"", s[0]);
+        Assert.Contains("Fighting \"110\"", s[0]);
+        Assert.Contains(Coins + " \"4500\"", s[0]);
+        var again = device.Play("show")[0];
+        Assert.Contains("Level \"lv:2\"", again);
+        Assert.Contains("UpBtn/coinBox/Coin \"800\"", again);
+    }
+
+    [Fact]
+    public void StrengthenPaysCoinsAndIsKept()
+    {
+        var device = new Device(server);
+        var s = device.Play("click " + Role + "UseBox/StrengthBtn", "show");
+        Assert.Contains("StrengthLevel \"等级：2 带兵数20\"", s[0]);
+        Assert.Contains("Star2 <img star_on>", s[0]);
+        Assert.Contains(Coins + " \"4500\"", s[0]);
+        Assert.Contains("StrengthBtn/coinBox/Coin \"1100\"", device.Play("show")[0]);
+    }
+
+    [Fact]
+    public void SoldierUnlockAndUpgradeAreKept()
+    {
+        var device = new Device(server);
+        var s = device.Play("click " + Soldier + "#2/UpLvBtn", "click " + Soldier + "/UpLvBtn", "show");
+        Assert.Contains(Soldier + "#2/UpLvBtn/Text \"升级\"", s[0]);
+        Assert.Contains(Soldier + "/Fight \"战力:22\"", s[0]);
+        Assert.Contains(Coins + " \"4800\"", s[0]);
+        var again = device.Play("show")[0];
+        Assert.Contains(Soldier + "#2/UpLvBtn/Text \"升级\"", again);
+        Assert.Contains(Soldier + "/Grade \"<color=#FFFB60>等级</color><color=#FFFFFF> 2</color>\"", again);
+    }
+}
+
+/// <summary>Signs a new player in inside this process, so a test can set data no button reaches.</summary>
+static class InProcess
+{
+    public static void SignIn(ServerFixture server)
+    {
+        EngineHost.Reset();
+        EngineHost.PendingRequests = 0; // a reply the last test left unread would keep the count up
+        // a new process would start without the game's plain singletons (sign-in counters, listeners)
+        foreach (var t in new[] { typeof(NetControl), typeof(NetModel), typeof(EventDispatcher) })
+            t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(EngineHost.DataPath);
+        File.WriteAllText(Path.Combine(EngineHost.DataPath, "playerprefs.json"), "{\"Is_guild\":0}");
+        Environment.SetEnvironmentVariable("UNITY_URL_MAP", string.Join(";", new[] { "https://api.game-service.example/", "https://cps.game-service.example/", "https://analytics.example/" }.Select(s => s + "=" + server.Server.Url)));
+        EngineHost.LoadScene("Login");
+        EngineHost.RunUntilIdle();
+        EngineHost.Wait(2);
+    }
+
+    /// <summary>Opens a panel as any caller does, then runs frames (its Start registers its listeners).</summary>
+    public static UIBase Open(string name, params object[] data)
+    {
+        UIBase panel = UIManager._instance.Show(name, data, false);
+        EngineHost.RunUntilIdle();
+        return panel;
+    }
+
+    public static string Click(string path)
+    {
+        EngineHost.Click(path);
+        return EngineHost.Show();
+    }
+}
+
+/// <summary>The rules under the pages' buttons, with the player's data set where no button gets quickly.</summary>
+[Collection("Engine")]
+public class DevelopmentRuleTests : IClassFixture<ServerFixture>
+{
+    const string Role = DevelopmentTests.Role, Soldier = DevelopmentTests.Soldier;
+    readonly ServerFixture server;
+    public DevelopmentRuleTests(ServerFixture server) { this.server = server; }
+
+    static void ShowRole(RoleList role) =>
+        UnityEngine.Object.FindObjectOfType<DevelopmentUIView>().Show(new object[] { role });
+
+    [Fact]
+    public void UpgradeAtZeroCostTakesAVideoAndEndsAtMax()
+    {
+        InProcess.SignIn(server);
+        RoleList role = GameData.role_data.Data[0];
+        role.Grade = 10;
+        ShowRole(role);
+        Assert.Contains(Role + "UseBox/UpBtn/adBox", EngineHost.Show());
+        EngineHost.Click(Role + "UseBox/UpBtn");
+        EngineHost.Wait(2);
+        string s = EngineHost.Show();
+        Assert.Contains("Level \"lv:11\"", s);
+        Assert.Contains("Quality <img role_quality_1>", s);
+        role.Grade = role.Upgrade_num.Count + 1;
+        ShowRole(role);
+        s = EngineHost.Show();
+        Assert.Contains(Role + "UseBox/UpBtn [button disabled]", s);
+        Assert.Contains("UpBtn/coinBox/Coin \"MAX\"", s);
+    }
+
+    [Fact]
+    public void EveryFifthStrengthenTakesAVideo()
+    {
+        InProcess.SignIn(server);
+        RoleList role = GameData.role_data.Data[0];
+        role.Strength_lv = 5;
+        ShowRole(role);
+        Assert.Contains("StrengthLevel \"等级：5 带兵数35<color=lime> +1</color>\"", EngineHost.Show());
+        EngineHost.Click(Role + "UseBox/StrengthBtn");
+        EngineHost.Wait(2);
+        string s = EngineHost.Show();
+        Assert.Contains("StrengthLevel \"等级：6 带兵数40\"", s);
+        Assert.Contains("Star2 <img star_off>", s);
+        Assert.Equal(5000, GameData.player_data.Data.Coin);
+    }
+
+    [Fact]
+    public void TooFewCoinsChangeNothing()
+    {
+        InProcess.SignIn(server);
+        GameData.player_data.Data.Coin = 100;
+        string s = InProcess.Click(Role + "UseBox/UpBtn");
+        Assert.Contains("金币不足", s);
+        Assert.Contains("Level \"lv:1\"", s);
+        Assert.Contains("金币不足", InProcess.Click(Soldier + "/UpLvBtn"));
+        Assert.Equal("1", GameData.role_soldier_data.Data[0].Grade);
+    }
+
+    [Fact]
+    public void SoldierUpgradeFollowsAffordability()
+    {
+        InProcess.SignIn(server);
+        ManagerController.changeCoin(150 - GameData.player_data.Data.Coin);
+        EngineHost.RunUntilIdle();
+        string s = EngineHost.Show();
+        Assert.DoesNotContain(Soldier + "/UpLvBtn/Red", s);
+        Assert.Contains(Soldier + "/UpLvBtn [button disabled]", s);
+        ManagerController.changeCoin(100);
+        EngineHost.RunUntilIdle();
+        Assert.Contains(Soldier + "/UpLvBtn/Red", EngineHost.Show());
+    }
+
+    [Fact]
+    public void SoldierBreaksThroughByVideoAndEndsAtMax()
+    {
+        InProcess.SignIn(server);
+        var view = UnityEngine.Object.FindObjectOfType<SoldierUIView>();
+        GameData.role_soldier_data.Data[0].Grade = "10";
+        view.Show();
+        Assert.Contains(Soldier + "/UpLvBtn/Promote", EngineHost.Show());
+        EngineHost.Click(Soldier + "/UpLvBtn");
+        EngineHost.Wait(2);
+        string s = EngineHost.Show();
+        Assert.Contains(Soldier + "/Quality <img soldier_quality_1>", s);
+        Assert.Contains(Soldier + "/Grade \"<color=#FFFB60>等级</color><color=#FFFFFF> 1</color>\"", s);
+        GameData.role_soldier_data.Data[0].Grade = "40";
+        GameData.role_soldier_data.Data[0].Quality = "3";
+        view.Show();
+        Assert.Contains(Soldier + "/UpLvBtn/Text \"MAX\"", EngineHost.Show());
+    }
+}
