@@ -193,6 +193,7 @@ namespace UnityEngine
             s_ActiveScene = "";
             SceneSettings = null;
             Stick = Vector2.zero;
+            PendingRequests = 0;
             EventSystem.current = null;
             PlayerPrefs.Unload();
         }
