@@ -5,7 +5,8 @@
 //   rewarded video -> getAdstate("1") when watched to the end, getAdstate("0") when closed early
 //                     (CloseEarly = true or setting UNITY_AD_CLOSED=1)
 //   WeChat login   -> bindWXSuccess({"openid","name","country","iconurl"}) then loginCallback("1");
-//                     refused (RefuseWechat = true or setting UNITY_WX_REFUSE=1) -> loginCallback("0")
+//                     refused (RefuseWechat = true or setting UNITY_WX_REFUSE=1) -> the same with an
+//                     empty openid, then loginCallback("0")
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -130,18 +131,14 @@ namespace AndroidSdk
         public void wechatLogin()
         {
             bool refused = RefuseWechat || Environment.GetEnvironmentVariable("UNITY_WX_REFUSE") == "1";
-            if (refused)
-            {
-                UnityPlayer.UnitySendMessage(Receiver, "loginCallback", "0", WechatSeconds);
-                return;
-            }
+            // A refusal hands back a profile without an openid, which the game server turns down.
             JObject profile = new JObject();
-            profile["openid"] = "wx" + getDeviceId();
+            profile["openid"] = refused ? "" : "wx" + getDeviceId();
             profile["name"] = WechatName;
             profile["country"] = WechatCountry;
             profile["iconurl"] = WechatIconUrl;
             UnityPlayer.UnitySendMessage(Receiver, "bindWXSuccess", profile.ToString(Newtonsoft.Json.Formatting.None), WechatSeconds);
-            UnityPlayer.UnitySendMessage(Receiver, "loginCallback", "1", WechatSeconds);
+            UnityPlayer.UnitySendMessage(Receiver, "loginCallback", refused ? "0" : "1", WechatSeconds);
         }
     }
 }
