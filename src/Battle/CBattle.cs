@@ -36,6 +36,9 @@ namespace Battle
         private int fuhuotimes;
         private bool started;
         private int guideEnemyCount;
+        //黑区: the scene's "blackarea" triggers (north, south, east, west), 100 deep, kept on the safe box's edges
+        public Transform[] blackareas = new Transform[0];
+        private static readonly Vector3[] blackdirs = { Vector3.forward, Vector3.back, Vector3.right, Vector3.left };
 
         private void Awake()
         {
@@ -170,6 +173,10 @@ namespace Battle
                 }
             }
             securityHalfSize = Mathf.MoveTowards(securityHalfSize, targetHalfSize, dt * 2f);
+            for (int i = 0; i < blackareas.Length; i++)
+            {
+                blackareas[i].position = MapCenter + blackdirs[i] * (securityHalfSize + 50);
+            }
         }
 
         //毒圈: every second, heroes and soldiers outside the safe box are hurt
