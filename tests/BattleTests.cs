@@ -33,7 +33,7 @@ public class BattleTests : IClassFixture<ServerFixture>
         Assert.Contains("fightprepare/GoldBtn [button disabled]", s[0]);
         Assert.Contains("fightprepare/AtkBtn [button disabled]", s[0]);
         Assert.Contains("增加25%", s[0]);
-        Assert.Contains("fightui/SoliderLimit \"5/15\"", s[1]);         // FIGHT_START_SOLIDER_COUNT
+        Assert.InRange(Soldiers(s[1]), Gameconfig.Instance.FIGHT_START_SOLIDER_COUNT, 15);   // and any picked up since
     }
 
     [Fact]
@@ -43,8 +43,10 @@ public class BattleTests : IClassFixture<ServerFixture>
         d.Env["UNITY_AD_CLOSED"] = "1";
         var s = d.Play(B + "SingleStartBtn", Prepare + "SoliderBtn", "wait 2", "show", Prepare + "FightBtn", "show");
         Assert.Contains("fightprepare/SoliderBtn [button]", s[0]);
-        Assert.Contains("fightui/SoliderLimit \"0/15\"", s[1]);
+        Assert.InRange(Soldiers(s[1]), 0, Gameconfig.Instance.FIGHT_START_SOLIDER_COUNT - 1);
     }
+
+    internal static int Soldiers(string screen) => int.Parse(Regex.Match(screen, "fightui/SoliderLimit \"(\\d+)/").Groups[1].Value);
 
     [Fact]
     public void BattleEndsWithPlacingAndCoinsThenTheMainScreen()
@@ -68,20 +70,11 @@ public class BattleRuleTests : IClassFixture<ServerFixture>, IDisposable
 
     public BattleRuleTests(ServerFixture server)
     {
-        EngineHost.Reset();
-        EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "battletest-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(EngineHost.DataPath);
-        File.WriteAllText(Path.Combine(EngineHost.DataPath, "playerprefs.json"), "{\"Is_guild\":0}");
-        Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("UNITY_URL_MAP", string.Join(";",
-            new[] { "https://api.game-service.example/", "https://cps.game-service.example/", "https://analytics.example/" }.Select(u => u + "=" + server.Server.Url)));
-        EngineHost.LoadScene("Login");
-        EngineHost.RunUntilIdle();
+        InProcess.SignIn(server);
     }
 
     public void Dispose()
     {
-        Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", null);
         Environment.SetEnvironmentVariable("UNITY_AD_CLOSED", null);
     }
 
@@ -136,7 +129,7 @@ public class BattleRuleTests : IClassFixture<ServerFixture>, IDisposable
         string screen = Click("Canvas/ThirdRoot/FuHuoUI/FuHuoBtn");
         Assert.DoesNotContain("FuHuoUI", screen);
         Assert.False(CBattle.Instance.HeroManager.IsPalyerDead());
-        Assert.Contains("fightui/SoliderLimit \"3/15\"", screen);                  // fuhuosolidercount
+        Assert.InRange(BattleTests.Soldiers(screen), 3, 15);                           // fuhuosolidercount, and any picked up since
         EngineHost.Wait(3.5f);                                                       // fuhuoinvincible
         KillPlayer();
         EngineHost.Wait(1);

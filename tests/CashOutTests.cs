@@ -79,19 +79,6 @@ public class CashOutInProcessTests : IClassFixture<ServerFixture>
     readonly ServerFixture server;
     public CashOutInProcessTests(ServerFixture server) { this.server = server; }
 
-    void StartGame()
-    {
-        EngineHost.Reset();
-        EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "cashtest-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(EngineHost.DataPath);
-        File.WriteAllText(Path.Combine(EngineHost.DataPath, "playerprefs.json"), "{\"Is_guild\":0}");
-        Environment.SetEnvironmentVariable("UNITY_URL_MAP", string.Join(";",
-            new[] { "https://api.game-service.example/", "https://cps.game-service.example/", "https://analytics.example/" }.Select(u => u + "=" + server.Server.Url)));
-        EngineHost.LoadScene("Login");
-        EngineHost.RunUntilIdle();
-        EngineHost.Wait(2);
-    }
-
     static string Click(string path, float wait = 0)
     {
         EngineHost.Click(path);
@@ -106,7 +93,7 @@ public class CashOutInProcessTests : IClassFixture<ServerFixture>
     [Fact]
     public async System.Threading.Tasks.Task BattleRedBagOpensOnTheNextMainScreen_ThenHundredAndServerRefusals()
     {
-        StartGame();
+        InProcess.SignIn(server);
         Assert.DoesNotContain("WinGetRedBag", EngineHost.Show());
         new GameObject("WorldItemManager").AddComponent<WorldItemManager>();
         WorldItemManager.Instance.CreateRedBag(Vector3.zero, null); // the player's red bag flies in and is taken

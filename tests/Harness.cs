@@ -1,3 +1,5 @@
+using UnityEngine;
+using System.Reflection;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -39,6 +41,7 @@ public sealed class Device
         };
         psi.Environment["UNITY_DATA"] = DataDir;
         psi.Environment["UNITY_URL_MAP"] = string.Join(";", new[] { "https://api.game-service.example/", "https://cps.game-service.example/", "https://analytics.example/" }.Select(s => s + "=" + url));
+        foreach (var own in new[] { "UNITY_DEVICE_ID", "UNITY_AD_CLOSED", "UNITY_WX_REFUSE", "UNITY_PLATFORM" }) psi.Environment.Remove(own); // in-process tests' settings
         foreach (var kv in Env) psi.Environment[kv.Key] = kv.Value;
         using var p = Process.Start(psi);
         var err = p.StandardError.ReadToEndAsync();
@@ -57,5 +60,39 @@ public sealed class Device
         }
         screens.Add(sb.ToString());
         return screens;
+    }
+}
+
+/// <summary>Signs a new player in inside this process, so a test can set data no button reaches.</summary>
+static class InProcess
+{
+    public static void SignIn(ServerFixture server)
+    {
+        EngineHost.Reset();
+        EngineHost.PendingRequests = 0; // a reply the last test left unread would keep the count up
+        // a new process would start without the game's plain singletons (sign-in counters, listeners)
+        foreach (var t in new[] { typeof(NetControl), typeof(NetModel), typeof(EventDispatcher) })
+            t.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(EngineHost.DataPath);
+        File.WriteAllText(Path.Combine(EngineHost.DataPath, "playerprefs.json"), "{\"Is_guild\":0}");
+        Environment.SetEnvironmentVariable("UNITY_URL_MAP", string.Join(";", new[] { "https://api.game-service.example/", "https://cps.game-service.example/", "https://analytics.example/" }.Select(s => s + "=" + server.Server.Url)));
+        EngineHost.LoadScene("Login");
+        EngineHost.RunUntilIdle();
+        EngineHost.Wait(2);
+    }
+
+    /// <summary>Opens a panel as any caller does, then runs frames (its Start registers its listeners).</summary>
+    public static UIBase Open(string name, params object[] data)
+    {
+        UIBase panel = UIManager._instance.Show(name, data, false);
+        EngineHost.RunUntilIdle();
+        return panel;
+    }
+
+    public static string Click(string path)
+    {
+        EngineHost.Click(path);
+        return EngineHost.Show();
     }
 }

@@ -13,15 +13,7 @@ public class ZoneTests : IClassFixture<ServerFixture>, IDisposable
 
     public ZoneTests(ServerFixture server)
     {
-        EngineHost.Reset();
-        EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "zonetest-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(EngineHost.DataPath);
-        File.WriteAllText(Path.Combine(EngineHost.DataPath, "playerprefs.json"), "{\"Is_guild\":0}");
-        Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("UNITY_URL_MAP", string.Join(";",
-            new[] { "https://api.game-service.example/", "https://cps.game-service.example/", "https://analytics.example/" }.Select(u => u + "=" + server.Server.Url)));
-        EngineHost.LoadScene("Login");
-        EngineHost.RunUntilIdle();
+        InProcess.SignIn(server);
         EngineHost.Click("Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/MainBattleUI/ArmyStartBtn");
         EngineHost.RunUntilIdle();
         EngineHost.Wait(2);
@@ -34,7 +26,6 @@ public class ZoneTests : IClassFixture<ServerFixture>, IDisposable
     {
         EngineHost.Stick = Vector2.zero;
         Gameconfig.Instance.buff2count = 2;
-        Environment.SetEnvironmentVariable("UNITY_DEVICE_ID", null);
     }
 
     static PlayerController Player => CBattle.Instance.PlayerController;
