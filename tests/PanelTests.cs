@@ -51,7 +51,7 @@ public class PanelTests : IClassFixture<ServerFixture>
     {
         var device = new Device(server);
         var s = device.Play(B + "TaskBtn", "click " + Row + "/Btn", "click " + Row + "#5/Btn", "click " + Row + "#5/Btn",
-            "click " + Row + "#5/Btn", "show", "click " + Task + "TotalGetBtn", "wait 1.5", "show",
+            "click " + Row + "#5/Btn", "show", "click " + Task + "TotalGetBtn", "show",
             "click " + Task + "TotalGetBtn", "show", "click " + Row + "#4/Btn", "show");
         Assert.Contains(Row + "/IsGet \"已领取\"", s[0]);
         Assert.Contains(Diamonds + "\"320\"", s[0]);

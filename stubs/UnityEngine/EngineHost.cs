@@ -103,27 +103,26 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Frames of 1/30 s until no HTTP request is pending (at least one frame).</summary>
+        /// <summary>Frames of 1/30 s until nothing has been pending (HTTP request, scene load) for a few frames in a row.</summary>
         public static void RunUntilIdle(float maxSeconds = 30)
         {
             const float dt = 1f / 30f;
             var sw = System.Diagnostics.Stopwatch.StartNew();
             float simulated = 0;
-            do
+            // a few quiet frames so results of finished requests reach the screen (and requests they start are awaited)
+            for (int quiet = 0; quiet < 6 && simulated < maxSeconds && sw.Elapsed.TotalSeconds < maxSeconds; )
             {
                 Tick(dt);
                 simulated += dt;
-                // while a request is in flight, frames keep pace with the clock so timers stay believable
-                if (Volatile.Read(ref PendingRequests) > 0)
+                if (Volatile.Read(ref PendingRequests) > 0 || s_PendingScene != null)
                 {
+                    quiet = 0;
+                    // while a request is in flight, frames keep pace with the clock so timers stay believable
                     int ahead = (int)((simulated - sw.Elapsed.TotalSeconds) * 1000);
                     Thread.Sleep(Math.Max(1, ahead));
                 }
+                else quiet++;
             }
-            while ((Volatile.Read(ref PendingRequests) > 0 || s_PendingScene != null)
-                   && simulated < maxSeconds && sw.Elapsed.TotalSeconds < maxSeconds);
-            // a few extra frames so results of finished requests reach the screen
-            for (int i = 0; i < 3; i++) Tick(dt);
         }
 
         /// <summary>Runs frames for the given number of (unscaled) seconds.</summary>
