@@ -74,11 +74,6 @@ namespace DG.Tweening
             killed = true;
         }
 
-        public void Complete()
-        {
-            if (!killed && !completed) GotoTime(Duration);
-        }
-
         public bool IsActive()
         {
             return !killed && !completed;

@@ -12,13 +12,10 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1, 1);
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
-        public static Color green => new Color(0, 1, 0, 1);
         public static Color blue => new Color(0, 0, 1, 1);
-        public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
         public static Color cyan => new Color(0, 1, 1, 1);
         public static Color magenta => new Color(1, 0, 1, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color grey => gray;
         public static Color clear => new Color(0, 0, 0, 0);
         public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
         public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
@@ -27,8 +24,6 @@ namespace UnityEngine
         public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
         public static bool operator ==(Color x, Color y) => x.Equals(y);
         public static bool operator !=(Color x, Color y) => !x.Equals(y);
-        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
-        public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
         public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;
         public override bool Equals(object o) => o is Color c && Equals(c);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
@@ -82,7 +77,5 @@ namespace UnityEngine
             }
             return false;
         }
-        public static string ToHtmlStringRGB(Color c) { Color32 k = c; return $"{k.r:X2}{k.g:X2}{k.b:X2}"; }
-        public static string ToHtmlStringRGBA(Color c) { Color32 k = c; return $"{k.r:X2}{k.g:X2}{k.b:X2}{k.a:X2}"; }
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for Unity's coroutine scheduler, Invoke/InvokeRepeating timers, yield instructions
-// (WaitForSeconds, WaitUntil, CustomYieldInstruction, AsyncOperation ...), Time and Debug.
+// (WaitForSeconds, AsyncOperation), Time and Debug.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,52 +27,12 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_Until = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_Until < 0) m_Until = Time.realtimeSinceStartup + waitTime;
-                bool w = Time.realtimeSinceStartup < m_Until;
-                if (!w) m_Until = -1;
-                return w;
-            }
-        }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
         public virtual bool isDone => m_IsDone;
         public virtual float progress => isDone ? 1f : 0f;
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
         /// <summary>Marks the operation finished and raises completed (for stand-ins deriving from this).</summary>
         protected internal void SetDone()
@@ -115,7 +75,7 @@ namespace UnityEngine
                 catch (Exception e) { Lifecycle.LogException(e); co.m_Done = true; return; }
                 if (!moved) { co.m_Stack.Pop(); continue; }
                 var y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.m_Stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
                 co.m_Wait = y;
                 co.m_ResumeFrame = Time.frameCount;
                 if (y is WaitForSeconds w) co.m_ResumeTime = Time.time + w.m_Seconds;
@@ -127,12 +87,10 @@ namespace UnityEngine
         static bool Ready(Coroutine co, bool endOfFrame)
         {
             var w = co.m_Wait;
-            if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
             switch (w)
             {
                 case WaitForSeconds _: return Time.time >= co.m_ResumeTime;
-                case CustomYieldInstruction c: return !c.keepWaiting;
                 case AsyncOperation a: return a.isDone;
                 case Coroutine other: return other.m_Done;
                 default: return Time.frameCount > co.m_ResumeFrame;
@@ -223,26 +181,17 @@ namespace UnityEngine
         internal static int s_FrameCount;
         internal static bool s_InFixed;
         public static float time => s_InFixed ? s_FixedTime : s_Time;
-        public static float timeSinceLevelLoad => s_Time - s_LevelLoadTime;
         internal static float s_LevelLoadTime;
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
-        public static float unscaledTime => s_UnscaledTime;
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
-        public static float smoothDeltaTime => s_DeltaTime;
         public static float fixedDeltaTime { get; set; } = 1f / 30f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float fixedTime => s_FixedTime;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale
         {
             get => s_TimeScale;
             set { if (value < 0) throw new ArgumentException("Time.timeScale must be >= 0"); s_TimeScale = value; }
         }
-        public static float realtimeSinceStartup => s_UnscaledTime;
-        public static double realtimeSinceStartupAsDouble => s_UnscaledTime;
         public static int frameCount => s_FrameCount;
-        public static bool inFixedTimeStep => s_InFixed;
-        public static double timeAsDouble => time;
 
         internal static void Reset()
         {
@@ -255,15 +204,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-        public static ILogger unityLogger { get; } = new Logger();
         static void Write(string level, object message)
         {
             string text = ToText(message);
             var w = EngineHost.Log;
             if (w != null) lock (w) w.WriteLine(level == null ? text : level + ": " + text);
-            try { Application.RaiseLog(text, level == null ? LogType.Log : level == "Warning" ? LogType.Warning : level == "Exception" ? LogType.Exception : level == "Assert" ? LogType.Assert : LogType.Error); }
-            catch { }
         }
         static string ToText(object message)
         {
@@ -272,35 +217,9 @@ namespace UnityEngine
             return message.ToString();
         }
         public static void Log(object message) => Write(null, message);
-        public static void Log(object message, Object context) => Write(null, message);
         public static void LogFormat(string format, params object[] args) => Write(null, args == null || args.Length == 0 ? format : string.Format(format, args));
-        public static void LogFormat(Object context, string format, params object[] args) => LogFormat(format, args);
         public static void LogWarning(object message) => Write("Warning", message);
-        public static void LogWarning(object message, Object context) => Write("Warning", message);
-        public static void LogWarningFormat(string format, params object[] args) => Write("Warning", string.Format(format, args));
         public static void LogError(object message) => Write("Error", message);
-        public static void LogError(object message, Object context) => Write("Error", message);
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error", string.Format(format, args));
         public static void LogException(Exception exception) => Write("Exception", exception);
-        public static void LogException(Exception exception, Object context) => Write("Exception", exception);
-        public static void LogAssertion(object message) => Write("Assert", message);
-        public static void Assert(bool condition) { if (!condition) Write("Assert", "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assert", message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
-    }
-
-    public interface ILogger
-    {
-        bool logEnabled { get; set; }
-        void Log(object message);
-    }
-    internal sealed class Logger : ILogger
-    {
-        public bool logEnabled { get; set; } = true;
-        public void Log(object message) { if (logEnabled) Debug.Log(message); }
     }
 }

@@ -171,7 +171,6 @@ namespace UnityEngine
                 Lifecycle.s_Roots.Add(r);
             }
             foreach (var r in roots) if (!r.m_Destroyed) Lifecycle.Activate(r);
-            SceneManagement.SceneManager.RaiseSceneLoaded();
         }
 
         /// <summary>Destroys everything (DontDestroyOnLoad objects too) and clears time, invokes, coroutines.</summary>
@@ -446,7 +445,6 @@ namespace UnityEngine
                     output.WriteLine("error: " + e.Message);
                 }
                 output.Flush();
-                if (Application.s_QuitRequested) return;
             }
         }
     }

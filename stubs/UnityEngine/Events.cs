@@ -10,12 +10,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-
-    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
-    public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
 
     internal sealed class PersistentCall
     {
@@ -30,12 +24,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-        public string GetPersistentMethodName(int index) => m_PersistentCalls[index].Method;
-        public Object GetPersistentTarget(int index) => m_PersistentCalls[index].Target;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
-        public abstract void RemoveAllListeners();
 
         internal UnityEventBase CloneWith(Dictionary<object, object> map)
         {
@@ -107,8 +95,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { if (call != null) m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-        public override void RemoveAllListeners() => m_Calls.Clear();
         public void Invoke()
         {
             InvokePersistent(new object[0]);
@@ -121,61 +107,21 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { if (call != null) m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
-        public override void RemoveAllListeners() => m_Calls.Clear();
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
             foreach (var c in m_Calls.ToArray()) c(arg0);
         }
     }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        readonly List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
-        public void AddListener(UnityAction<T0, T1> call) { if (call != null) m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) => m_Calls.Remove(call);
-        public override void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            InvokePersistent(new object[] { arg0, arg1 });
-            foreach (var c in m_Calls.ToArray()) c(arg0, arg1);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        readonly List<UnityAction<T0, T1, T2>> m_Calls = new List<UnityAction<T0, T1, T2>>();
-        public void AddListener(UnityAction<T0, T1, T2> call) { if (call != null) m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => m_Calls.Remove(call);
-        public override void RemoveAllListeners() => m_Calls.Clear();
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            InvokePersistent(new object[] { arg0, arg1, arg2 });
-            foreach (var c in m_Calls.ToArray()) c(arg0, arg1, arg2);
-        }
-    }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    using UnityEngine.Events;
-
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         internal string m_Name;
         internal int m_Index;
         public string name => m_Name;
-        public int buildIndex => m_Index;
-        public string path => "Scenes/" + m_Name + ".json";
-        public bool isLoaded => m_Name != null && m_Name == EngineHost.s_ActiveScene;
-        public bool IsValid() => !string.IsNullOrEmpty(m_Name);
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects() => Lifecycle.s_Roots.Where(r => !r.m_DontDestroy && !r.m_Destroyed).ToArray();
         public static bool operator ==(Scene a, Scene b) => a.m_Name == b.m_Name;
         public static bool operator !=(Scene a, Scene b) => a.m_Name != b.m_Name;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -184,10 +130,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
-
         internal static string[] BuildScenes()
         {
             var dir = Path.Combine(EngineHost.ContentRoot, "Scenes");
@@ -195,45 +137,9 @@ namespace UnityEngine.SceneManagement
             return Directory.GetFiles(dir, "*.json").Select(Path.GetFileNameWithoutExtension).OrderBy(x => x, StringComparer.Ordinal).ToArray();
         }
         internal static int IndexOf(string name) => Array.IndexOf(BuildScenes(), name);
-        internal static void RaiseSceneLoaded()
-        {
-            var s = GetActiveScene();
-            try { sceneLoaded?.Invoke(s, LoadSceneMode.Single); } catch (Exception e) { Lifecycle.LogException(e); }
-        }
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => BuildScenes().Length;
         public static Scene GetActiveScene() => new Scene { m_Name = EngineHost.s_ActiveScene, m_Index = EngineHost.s_ActiveSceneIndex };
-        public static Scene GetSceneByName(string name) => new Scene { m_Name = name, m_Index = IndexOf(name) };
-        public static Scene GetSceneAt(int index) => GetActiveScene();
         public static void LoadScene(string sceneName) => EngineHost.LoadScene(sceneName);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineHost.LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            var all = BuildScenes();
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= all.Length) { Debug.LogError("Scene index " + sceneBuildIndex + " not in build"); return; }
-            EngineHost.LoadScene(all[sceneBuildIndex]);
-        }
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            EngineHost.LoadScene(sceneName);
-            var op = new SceneLoadOperation { m_Scene = sceneName };
-            return op;
-        }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            var all = BuildScenes();
-            return LoadSceneAsync(sceneBuildIndex >= 0 && sceneBuildIndex < all.Length ? all[sceneBuildIndex] : "");
-        }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { var a = new AsyncOperation(); a.SetDone(); return a; }
-        public static bool SetActiveScene(Scene scene) => scene.name == EngineHost.s_ActiveScene;
-
-        sealed class SceneLoadOperation : AsyncOperation
-        {
-            internal string m_Scene;
-            public override bool isDone => EngineHost.s_ActiveScene == m_Scene;
-        }
     }
 }
 
@@ -241,7 +147,4 @@ namespace Unity.Collections
 {
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Parameter)]
     public sealed class ReadOnlyAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class WriteOnlyAttribute : Attribute { }
-    public enum Allocator { Invalid, None, Temp, TempJob, Persistent }
 }

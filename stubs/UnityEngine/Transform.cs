@@ -28,9 +28,6 @@ namespace UnityEngine
         }
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays) => Lifecycle.SetParent(this, p, worldPositionStays);
-        public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-        public int GetSiblingIndex() => m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Lifecycle.s_Roots.IndexOf(m_GameObject);
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -62,7 +59,6 @@ namespace UnityEngine
             }
             return cur;
         }
-        public Transform FindChild(string n) => Find(n);
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         // ---- local ----
@@ -88,16 +84,11 @@ namespace UnityEngine
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
-        public void GetPositionAndRotation(out Vector3 p, out Quaternion r) { p = position; r = rotation; }
-        public void SetLocalPositionAndRotation(Vector3 p, Quaternion r) { localPosition = p; localRotation = r; }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             var local = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
             return m_Parent == null ? local : m_Parent.TransformPoint(local);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (m_Parent != null) p = m_Parent.InverseTransformPoint(p);
@@ -106,9 +97,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
-        public Vector3 InverseTransformVector(Vector3 v) { var l = Quaternion.Inverse(rotation) * v; var s = lossyScale; return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z)); }
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(Vector3 translation, Space relativeTo)
@@ -116,9 +104,6 @@ namespace UnityEngine
             if (relativeTo == Space.World) position += translation;
             else position += TransformDirection(translation);
         }
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 translation, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation; }
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(Vector3 eulers, Space relativeTo)
@@ -127,23 +112,8 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
 
         public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -157,28 +127,12 @@ namespace UnityEngine
     {
         internal Vector2 m_SizeDelta = new Vector2(100, 100);
         internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f), m_AnchorMax = new Vector2(0.5f, 0.5f), m_Pivot = new Vector2(0.5f, 0.5f);
-        public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
 
         public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
-        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
-        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
         public Vector2 anchoredPosition
         {
             get => new Vector2(m_LocalPosition.x, m_LocalPosition.y);
             set => localPosition = new Vector3(value.x, value.y, m_LocalPosition.z);
-        }
-        public Vector3 anchoredPosition3D { get => m_LocalPosition; set => localPosition = value; }
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot);
-            set { var d = value - offsetMin; m_SizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - m_Pivot); }
-        }
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot);
-            set { var d = value - offsetMax; m_SizeDelta += d; anchoredPosition += Vector2.Scale(d, m_Pivot); }
         }
         public Rect rect
         {
@@ -193,38 +147,10 @@ namespace UnityEngine
                 return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
             }
         }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var parentSize = m_Parent is RectTransform pr ? pr.rect.size : Vector2.zero;
-            int i = (int)axis;
-            var sd = m_SizeDelta;
-            sd[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = sd;
-        }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
-        }
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            var r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.x, r.y, 0));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.x, r.yMax, 0));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.y, 0));
-        }
-        public void GetLocalCorners(Vector3[] a)
-        {
-            var r = rect;
-            a[0] = new Vector3(r.x, r.y, 0); a[1] = new Vector3(r.x, r.yMax, 0); a[2] = new Vector3(r.xMax, r.yMax, 0); a[3] = new Vector3(r.xMax, r.y, 0);
-        }
-        public void ForceUpdateRectTransforms() { }
     }
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception inner) : base(message, inner) { }
     }
 }

@@ -302,7 +302,6 @@ namespace UnityEngine
             if (t.IsPrimitive || t == typeof(decimal)) return tok.ToObject(t);
             if (t == typeof(Vector2)) { var f = Floats(tok); return new Vector2(At(f, 0), At(f, 1)); }
             if (t == typeof(Vector3)) { var f = Floats(tok); return new Vector3(At(f, 0), At(f, 1), At(f, 2)); }
-            if (t == typeof(Vector4)) { var f = Floats(tok); return new Vector4(At(f, 0), At(f, 1), At(f, 2), At(f, 3)); }
             if (t == typeof(Quaternion)) { var f = Floats(tok); return f.Length == 4 ? new Quaternion(f[0], f[1], f[2], f[3]) : Quaternion.Euler(At(f, 0), At(f, 1), At(f, 2)); }
             if (t == typeof(Rect)) { var f = Floats(tok); return new Rect(At(f, 0), At(f, 1), At(f, 2), At(f, 3)); }
             if (t == typeof(Color) || t == typeof(Color32))

@@ -24,7 +24,6 @@ namespace UnityEngine.AI
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
 
         // Unity's built-in areas: 0 Walkable, 1 Not Walkable, 2 Jump. The whole square is one area.
         public static int GetAreaFromName(string areaName)
@@ -110,7 +109,6 @@ namespace UnityEngine.AI
         public bool isStopped { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
-        public bool autoBraking { get; set; } = true;
 
         public Vector3 destination
         {
@@ -118,45 +116,16 @@ namespace UnityEngine.AI
             set { SetDestination(value); }
         }
 
-        public bool hasPath => m_HasPath;
-        public bool pathPending => false;
-        public bool isOnNavMesh => enabled && gameObject.activeInHierarchy && NavMesh.Inside(transform.position);
-        public Vector3 nextPosition => transform.position;
-
         public Vector3 velocity
         {
             get { return m_Velocity; }
             set { m_Velocity = value; }
         }
 
-        public float remainingDistance
-        {
-            get
-            {
-                if (!m_HasPath)
-                    return 0f;
-                return Flat(m_Destination - transform.position);
-            }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             m_Destination = NavMesh.Clamp(target);
             m_HasPath = true;
-            return true;
-        }
-
-        public void ResetPath()
-        {
-            m_HasPath = false;
-            m_Velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = NavMesh.Clamp(newPosition);
-            m_HasPath = false;
-            m_Velocity = Vector3.zero;
             return true;
         }
 

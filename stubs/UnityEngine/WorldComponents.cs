@@ -1,5 +1,5 @@
 // Stands in for the engine's scene components that have no screen of their own here: Camera, Renderer
-// (MeshRenderer, SkinnedMeshRenderer, TrailRenderer), ParticleSystem (with MainModule and
+// (TrailRenderer), ParticleSystem (with MainModule and
 // ParticleSystemStopAction), Animator, Animation, AudioSource and AudioType. They keep the state the
 // scripts set and read; a particle system runs for its duration and then reports it stopped, sounds
 // and clips "play" for a nominal second unless looping.
@@ -17,10 +17,7 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
         public RenderTexture targetTexture { get; set; }
 
         // The first enabled camera on an active object tagged "MainCamera".
@@ -72,7 +69,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public bool isVisible => enabled && WorldRunner.IsLive(this);
 
         public Material material
         {
@@ -85,12 +81,6 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial
-        {
-            get { return material; }
-            set { material = value; }
-        }
-
         // A copy of the array, as Unity hands out.
         public Material[] materials
         {
@@ -98,25 +88,11 @@ namespace UnityEngine
             set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return materials; }
-            set { materials = value; }
-        }
-    }
-
-    public class MeshRenderer : Renderer
-    {
-    }
-
-    public class SkinnedMeshRenderer : Renderer
-    {
     }
 
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
         public int positionCount { get; private set; }
 
         public void Clear()
@@ -200,9 +176,6 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
         public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing && !paused;
-        public bool isEmitting => playing && !paused;
         public float time => elapsed;
 
         public void Play()
@@ -317,8 +290,6 @@ namespace UnityEngine
         sealed class Parameters
         {
             public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-            public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-            public readonly Dictionary<string, int> ints = new Dictionary<string, int>();
             public readonly HashSet<string> triggers = new HashSet<string>();
             public string state = "";
         }
@@ -328,7 +299,6 @@ namespace UnityEngine
         Parameters P => table.GetValue(this, _ => new Parameters());
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         // The state last started with Play, for tests.
         public string currentState => P.state;
 
@@ -337,52 +307,14 @@ namespace UnityEngine
             P.bools[name] = value;
         }
 
-        public bool GetBool(string name)
-        {
-            bool v;
-            return P.bools.TryGetValue(name, out v) && v;
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            P.floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            return P.floats.TryGetValue(name, out v) ? v : 0f;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            P.ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            int v;
-            return P.ints.TryGetValue(name, out v) ? v : 0;
-        }
-
         public void SetTrigger(string name)
         {
             P.triggers.Add(name);
         }
 
-        public void ResetTrigger(string name)
-        {
-            P.triggers.Remove(name);
-        }
-
         public void Play(string stateName)
         {
             Play(stateName, -1, float.NegativeInfinity);
-        }
-
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
         }
 
         public void Play(string stateName, int layer, float normalizedTime)
@@ -471,8 +403,6 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying => playing;
@@ -510,12 +440,6 @@ namespace UnityEngine
         public void Pause()
         {
             playing = false;
-        }
-
-        public void UnPause()
-        {
-            if (lastPlayed != null)
-                playing = true;
         }
 
         private void Update()
