@@ -33,7 +33,7 @@ public class ShopTests : IClassFixture<ServerFixture>
     [Fact]
     public void FreeDiamondsByVideo()
     {
-        var s = new Device(server).Play(ToShop, "click " + Shop + "FreeDraw/DiamondsCard/Diamonds", "wait 1.5", "show");
+        var s = new Device(server).Play(ToShop, "click " + Shop + "FreeDraw/DiamondsCard/Diamonds", "show");
         int award = Award(StartScreen.Text(s[0], "UITips/Bg/Text"), "钻石");
         Assert.InRange(award, 30, 99);
         Assert.Equal(300 + award, Num(s[0], "TopUI/PlayerData/Diamond/Num"));
@@ -44,7 +44,7 @@ public class ShopTests : IClassFixture<ServerFixture>
     [Fact]
     public void FreeCoinsByVideo()
     {
-        var s = new Device(server).Play(ToShop, "click " + Shop + "FreeDraw/FragmentCard/Fragment", "wait 1.5", "show");
+        var s = new Device(server).Play(ToShop, "click " + Shop + "FreeDraw/FragmentCard/Fragment", "show");
         int award = Award(StartScreen.Text(s[0], "UITips/Bg/Text"), "金币");
         Assert.InRange(award, 30000, 44999);
         Assert.Equal(5000 + award, Num(s[0], "TopUI/PlayerData/Coin/Num"));

@@ -49,8 +49,7 @@ public class StartTests : IClassFixture<ServerFixture>
     {
         var device = new Device(server);
         var s = device.Play("click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/MainBattleUI/MoreGameBtn",
-            StartScreen.Tabs + "ShopTab", "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Shopping/FreeDraw/DiamondsCard/Diamonds",
-            "wait 1.5", "show");
+            StartScreen.Tabs + "ShopTab", "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Shopping/FreeDraw/DiamondsCard/Diamonds", "show");
         Assert.Contains("[more games]", s[0]);
         Assert.Contains("[ad] rewarded video watched", s[0]);
         Assert.StartsWith("恭喜获得", StartScreen.Text(s[0], "UITips/Bg/Text"));
@@ -101,7 +100,7 @@ public class StartTests : IClassFixture<ServerFixture>
     {
         var device = new Device(server);
         device.Env["UNITY_AD_CLOSED"] = "1";
-        var skipped = device.Play(StartScreen.Tabs + "ShopTab", "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Shopping/Chests/CrystalCard/Open_Crystal", "wait 1.5", "show");
+        var skipped = device.Play(StartScreen.Tabs + "ShopTab", "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Shopping/Chests/CrystalCard/Open_Crystal", "show");
         Assert.Contains("[ad] rewarded video closed early", skipped[0]);
         Assert.Equal("视频未看完，无法获得奖励", StartScreen.Text(skipped[0], "UITips/Bg/Text"));
         Assert.DoesNotContain("Canvas/WinOpenBox", skipped[0]);
