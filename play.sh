@@ -2,6 +2,7 @@
 # Starts the server stand-in, waits for it, then the host on the login scene.
 set -euo pipefail
 cd "$(dirname "$0")"
+unset BUILD_SLOT # the paths below are the default build folders
 port="${GAME_SERVER_PORT:-5080}"
 dotnet build host/Host.csproj -v q -nologo >/dev/null
 dotnet build stubs/GameServer/GameServer.csproj -v q -nologo >/dev/null
