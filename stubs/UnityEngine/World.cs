@@ -296,15 +296,27 @@ namespace UnityEngine
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
 
-        // The point of the shape nearest to p.
+        // The point of the shape nearest to p; round shapes (sphere, capsule) by their Core segment and radius.
         internal virtual Vector3 ClosestPointTo(Vector3 p)
         {
-            return transform.position;
+            Vector3 s0, s1;
+            float r;
+            Core(out s0, out s1, out r);
+            Vector3 c = ClosestOnSegment(s0, s1, p);
+            Vector3 d = p - c;
+            float len = (float)Math.Sqrt(Physics.Sq(d));
+            if (len <= r)
+                return p;
+            return c + d * (r / len);
         }
 
         internal virtual void Extent(out Vector3 lo, out Vector3 hi)
         {
-            lo = hi = transform.position;
+            Vector3 s0, s1;
+            float r;
+            Core(out s0, out s1, out r);
+            lo = new Vector3(Math.Min(s0.x, s1.x) - r, Math.Min(s0.y, s1.y) - r, Math.Min(s0.z, s1.z) - r);
+            hi = new Vector3(Math.Max(s0.x, s1.x) + r, Math.Max(s0.y, s1.y) + r, Math.Max(s0.z, s1.z) + r);
         }
 
         internal static bool Overlap(Collider a, Collider b)
@@ -367,28 +379,6 @@ namespace UnityEngine
             s0 = s1 = transform.position + Mul(center, s);
             r = radius * Math.Max(s.x, Math.Max(s.y, s.z));
         }
-
-        internal override Vector3 ClosestPointTo(Vector3 p)
-        {
-            Vector3 c, c1;
-            float r;
-            Core(out c, out c1, out r);
-            Vector3 d = p - c;
-            float len = (float)Math.Sqrt(Physics.Sq(d));
-            if (len <= r)
-                return p;
-            return c + d * (r / len);
-        }
-
-        internal override void Extent(out Vector3 lo, out Vector3 hi)
-        {
-            Vector3 c, c1;
-            float r;
-            Core(out c, out c1, out r);
-            Vector3 e = new Vector3(r, r, r);
-            lo = c - e;
-            hi = c + e;
-        }
     }
 
     public class BoxCollider : Collider
@@ -432,28 +422,6 @@ namespace UnityEngine
             Vector3 axis = direction == 0 ? new Vector3(half, 0f, 0f) : direction == 2 ? new Vector3(0f, 0f, half) : new Vector3(0f, half, 0f);
             s0 = c - axis;
             s1 = c + axis;
-        }
-
-        internal override Vector3 ClosestPointTo(Vector3 p)
-        {
-            Vector3 s0, s1;
-            float r;
-            Core(out s0, out s1, out r);
-            Vector3 c = ClosestOnSegment(s0, s1, p);
-            Vector3 d = p - c;
-            float len = (float)Math.Sqrt(Physics.Sq(d));
-            if (len <= r)
-                return p;
-            return c + d * (r / len);
-        }
-
-        internal override void Extent(out Vector3 lo, out Vector3 hi)
-        {
-            Vector3 s0, s1;
-            float r;
-            Core(out s0, out s1, out r);
-            lo = new Vector3(Math.Min(s0.x, s1.x) - r, Math.Min(s0.y, s1.y) - r, Math.Min(s0.z, s1.z) - r);
-            hi = new Vector3(Math.Max(s0.x, s1.x) + r, Math.Max(s0.y, s1.y) + r, Math.Max(s0.z, s1.z) + r);
         }
     }
 }
