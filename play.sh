@@ -6,11 +6,12 @@ unset BUILD_SLOT # the paths below are the default build folders
 port="${GAME_SERVER_PORT:-5080}"
 dotnet build host/Host.csproj -v q -nologo >/dev/null
 dotnet build stubs/GameServer/GameServer.csproj -v q -nologo >/dev/null
-GAME_SERVER_PORT="$port" dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll >/tmp/gameserver.log 2>&1 &
+log="$(mktemp /tmp/gameserver.XXXXXX)" # this run's own, empty
+GAME_SERVER_PORT="$port" dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll >"$log" 2>&1 &
 server=$!
-trap 'kill $server 2>/dev/null' EXIT
+trap 'kill $server 2>/dev/null; rm -f "$log"' EXIT
 for _ in $(seq 1 100); do
-  grep -q "listening" /tmp/gameserver.log 2>/dev/null && break
+  grep -q "listening" "$log" && break
   sleep 0.1
 done
 local="http://127.0.0.1:$port/"

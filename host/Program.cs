@@ -12,6 +12,7 @@ public static class Program
             EngineHost.DataPath = Path.Combine(Directory.GetCurrentDirectory(), ".unitydata");
         Directory.CreateDirectory(EngineHost.DataPath);
         EngineHost.LoadScene(args.Length > 0 ? args[0] : "Login");
+        AndroidSdk.IosApp.PlayerStarted();
         EngineHost.RunUntilIdle();
         EngineHost.RunCommands(Console.In, Console.Out);
         return 0;

@@ -284,6 +284,14 @@ public class CpsSdkModel
 
     public void OnErrorMonitor()
     {
+        UnityEngine.Application.logMessageReceived += (condition, stackTrace, type) =>
+        {
+            // 上报本身失败（请求失败）不再上报，否则上报服务器不可达时会一直循环
+            if ((type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception) && !condition.StartsWith("请求失败"))
+            {
+                errorRequest(type.ToString(), condition + "\n" + stackTrace);
+            }
+        };
     }
 
     private void errorRequest(string type, string message)

@@ -34,6 +34,7 @@ public class GameLogin : MonoBehaviour
     void Start()
     {
         UIModel.Instance.Game_state = GameState.Loading;
+        CpsSdkModel.Instance.OnErrorMonitor();
         SetProgress(0);
         EventDispatcher.Instace.addEventListener(EventType.UPDATELOADING, OnLoading);
         AndroidCallUnityMethod.onThirdLogin += OnThirdLogin;

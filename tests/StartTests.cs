@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using GameServer;
+using UnityEngine;
 using Xunit;
 
 /// <summary>Reads what `show` printed.</summary>
@@ -73,13 +74,13 @@ public class StartTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void OnIPhoneTheStartWaitsForTheDevice()
+    public void OnIPhoneThePhoneHandsTheDeviceAndTheTutorialStarts()
     {
-        var device = new Device(server);
+        var device = new Device(server, newPlayer: true);
         device.Env["UNITY_PLATFORM"] = "IPhonePlayer";
-        var s = device.Play("wait 2", "show");
-        Assert.Equal("加载中...0%", StartScreen.Text(s[0], "GameLogin/LoadingText"));
-        Assert.DoesNotContain("MainGameUI", s[0]);
+        var s = device.Play("show");
+        Assert.Contains("IPhonePlayer", device.Errors);
+        Assert.Contains("Canvas/ThirdRoot/fightui/Finger <img", s[0]);
     }
 
     [Fact]
@@ -112,8 +113,21 @@ public class StartTests : IClassFixture<ServerFixture>
 }
 
 [Collection("Engine")]
-public class StartLoadingTests
+public class StartLoadingTests : IClassFixture<ServerFixture>
 {
+    readonly ServerFixture server;
+    public StartLoadingTests(ServerFixture server) { this.server = server; }
+
+    [Fact]
+    public void AnExceptionInTheGameReachesTheTrackingServerSigned()
+    {
+        InProcess.SignIn(server);
+        AndroidSdk.UnityPlayer.UnitySendMessage(AndroidSdk.MainActivity.Receiver, "getAdstate", "closed");
+        EngineHost.RunUntilIdle();
+        var log = ServerApp.Events.Where(e => e["path"] == "OpenApi/log").ToList();
+        Assert.Contains(log, e => e["tag"] == "Exception" && e["message"].Contains("FormatException") && e["level"] == "3");
+    }
+
     [Fact]
     public void MainOpensOnlyAfterAllElevenLoadsAndProgressFollowsTheCount()
     {

@@ -163,6 +163,12 @@ namespace UnityEngine
                 return RuntimePlatform.Android;
             }
         }
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        // Raised by Debug.LogError / LogException (and so for exceptions caught in the player loop).
+        public static event LogCallback logMessageReceived;
+        internal static void Raise(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
+        internal static void ClearLogHandlers() => logMessageReceived = null;
     }
 
     public static class SystemInfo

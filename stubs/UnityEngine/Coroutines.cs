@@ -219,7 +219,15 @@ namespace UnityEngine
         public static void Log(object message) => Write(null, message);
         public static void LogFormat(string format, params object[] args) => Write(null, args == null || args.Length == 0 ? format : string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning", message);
-        public static void LogError(object message) => Write("Error", message);
-        public static void LogException(Exception exception) => Write("Exception", exception);
+        public static void LogError(object message)
+        {
+            Write("Error", message);
+            Application.Raise(ToText(message), "", LogType.Error);
+        }
+        public static void LogException(Exception exception)
+        {
+            Write("Exception", exception);
+            Application.Raise(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
+        }
     }
 }

@@ -194,6 +194,7 @@ namespace UnityEngine
             PendingRequests = 0;
             EventSystem.current = null;
             PlayerPrefs.Unload();
+            Application.ClearLogHandlers();
         }
 
         // ---------------- what a person sees ----------------
