@@ -22,7 +22,7 @@ public class BattleTests : IClassFixture<ServerFixture>
         Assert.Contains("fightui/Remain \"剩余：10\"", s[0]);
         Assert.Contains("fightui/TimeLeft \"缩圈 00:4", s[0]);
         Assert.Contains("fightui/JipaoBtn [button]", s[0]);
-        Assert.Contains("ItemSpawn/enemyborn/Enemy8", s[0]);
+        Assert.Matches(@"ItemSpawn/playerborn/mainplayer \(-?[\d.]+, -?[\d.]+\) hp 1000/1000", s[0]);
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stands in for Simple Scroll-Snap (DanielLochner.Assets.SimpleScrollSnap), the customized copy
 // the game uses (with topMargin/bottomMargin). The panels are the children of `content`; they
-// all stay as they are (the real one lays them side by side). GoToPanel picks the target panel
+// all stay as they are (the real one lays them side by side); the host's screen shows only the current one. GoToPanel picks the target panel
 // and fires onPanelSelecting, onPanelSelected and onPanelChanging at once; the snap arrives on
 // the next Update, where CurrentPanel becomes the target and onPanelChanged fires.
 using UnityEngine;
@@ -47,6 +47,14 @@ namespace DanielLochner.Assets.SimpleScrollSnap
                 if (c == null && transform.childCount > 0) c = transform.GetChild(0);
                 return c;
             }
+        }
+
+        // What the viewport hides (for the host's screen): every panel but the current one.
+        internal static bool OffScreen(GameObject panel)
+        {
+            Transform content = panel.transform.parent;
+            SimpleScrollSnap snap = content == null ? null : content.gameObject.GetComponentInParent<SimpleScrollSnap>();
+            return snap != null && snap.Content == content && content.GetChild(snap.CurrentPanel) != panel.transform;
         }
 
         private void Awake()

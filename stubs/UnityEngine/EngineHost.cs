@@ -53,7 +53,6 @@ namespace UnityEngine
                     Time.s_FixedTime += Time.fixedDeltaTime;
                     Time.s_InFixed = true;
                     try { Dispatch("FixedUpdate"); } finally { Time.s_InFixed = false; }
-                    Coroutines.Run(false);
                 }
                 if (steps >= 10) s_FixedAccum = 0;
                 Time.s_Time += Time.s_DeltaTime;
@@ -198,12 +197,36 @@ namespace UnityEngine
         }
 
         // ---------------- what a person sees ----------------
-        /// <summary>Every visible thing on screen, one line per object with its full path, indented by depth.</summary>
+        /// <summary>Every visible thing on screen, one line per object with its full path, indented by depth;
+        /// then what the main camera shows of the world: each object with a renderer in its view.</summary>
         public static string Show()
         {
             var sb = new StringBuilder();
             foreach (var r in Lifecycle.s_Roots.ToArray()) ShowTree(r, 0, sb, Segment(Lifecycle.s_Roots, r));
+            var cam = Camera.main;
+            if (cam == null) return sb.ToString();
+            foreach (var r in Object.FindObjectsOfType<Renderer>())
+            {
+                var go = r.gameObject;
+                Vector3 p = go.transform.position, sp = cam.WorldToScreenPoint(p);
+                if (!r.enabled || sp.z <= 0 || sp.x < 0 || sp.x > cam.pixelWidth || sp.y < 0 || sp.y > cam.pixelHeight) continue;
+                sb.Append(PathOf(go)).Append(" (").Append(F(p.x)).Append(", ").Append(F(p.z)).Append(')').Append(Hp(go));
+                foreach (var ch in Children(go)) if (ch.activeInHierarchy && Describe(ch) is string d && d.Length > 0) sb.Append(' ').Append(d);
+                sb.Append('\n');
+            }
             return sb.ToString();
+        }
+
+        // The head-top hp bar of a hero or soldier: the hp the game keeps on its role script.
+        static string Hp(GameObject go)
+        {
+            foreach (var c in go.m_Components)
+            {
+                var cur = c.GetType().GetField("Cur_hp");
+                var max = c.GetType().GetField("Max_hp");
+                if (cur != null && max != null) return " hp " + F(Convert.ToSingle(cur.GetValue(c))) + "/" + F(Convert.ToSingle(max.GetValue(c)));
+            }
+            return "";
         }
 
         // A path segment: the name, with "#k" for the k-th (k > 1) of same-named siblings.
@@ -213,11 +236,17 @@ namespace UnityEngine
             foreach (var o in siblings) { if (o.m_Name == go.m_Name && !o.m_Destroyed && o.activeInHierarchy) k++; if (o == go) break; }
             return k > 1 ? go.m_Name + "#" + k : go.m_Name;
         }
+        static string PathOf(GameObject go)
+        {
+            var parent = go.m_Transform.m_Parent?.m_GameObject;
+            return parent == null ? Segment(Lifecycle.s_Roots, go) : PathOf(parent) + "/" + Segment(Children(parent), go);
+        }
         static IEnumerable<GameObject> Children(GameObject go) { foreach (var ch in go.m_Transform.m_Children.ToArray()) yield return ch.m_GameObject; }
 
         static bool ShowTree(GameObject go, int depth, StringBuilder sb, string path)
         {
-            if (go.m_Destroyed || !go.activeInHierarchy) return false;
+            if (go.m_Destroyed || !go.activeInHierarchy || go.GetComponent<Renderer>() != null) return false; // world objects: see Show
+            if (DanielLochner.Assets.SimpleScrollSnap.SimpleScrollSnap.OffScreen(go)) return false;
             var cg = go.GetComponent<CanvasGroup>();
             if (cg != null && cg.enabled && cg.alpha <= 0f) return false;
             string desc = Describe(go);
@@ -240,6 +269,8 @@ namespace UnityEngine
                 if (c.m_Destroyed) continue;
                 switch (c)
                 {
+                    case Graphic g when g.enabled && g.color.a <= 0f:
+                        break;
                     case Text t when t.enabled:
                         if (!string.IsNullOrEmpty(t.text)) parts.Add(Quote(t.text));
                         break;
