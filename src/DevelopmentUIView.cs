@@ -231,16 +231,17 @@ public class DevelopmentUIView : UIBase
             AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+2)).ToString());
             AdControl.Instance.playRewardedVideoAd(1, (isover, adty) =>
             {
-                // The ad callback raises grade and quality without checking isover, so an
-                // unfinished ad still upgrades.
-                roleList.Grade++;
-                roleList.Quality++;
-                setUpCoin(roleList.Grade);
-                InitView();
-                ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 3);
-                AudioManager._instance.PlayAudioByName("waiweishengji");
-                playFill();
-                 AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+3)).ToString());
+                if (isover)
+                {
+                    roleList.Grade++;
+                    roleList.Quality++;
+                    setUpCoin(roleList.Grade);
+                    InitView();
+                    ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 3);
+                    AudioManager._instance.PlayAudioByName("waiweishengji");
+                    playFill();
+                     AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+3)).ToString());
+                }
             });
         }
         else
@@ -278,13 +279,16 @@ public class DevelopmentUIView : UIBase
             AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+5)).ToString());
             AdControl.Instance.playRewardedVideoAd(1, (isover, adty) =>
             {
-                roleList.Strength_lv++;
-                setStrengUpCoin(roleList.Strength_lv);
-                InitView();
-                ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 4);
-                AudioManager._instance.PlayAudioByName("tupo");
-                playFill();
-                AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+6)).ToString());
+                if (isover)
+                {
+                    roleList.Strength_lv++;
+                    setStrengUpCoin(roleList.Strength_lv);
+                    InitView();
+                    ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 4);
+                    AudioManager._instance.PlayAudioByName("tupo");
+                    playFill();
+                    AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+6)).ToString());
+                }
             });
         }
         else

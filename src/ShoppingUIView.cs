@@ -204,23 +204,24 @@ public class ShoppingUIView : UIBase
                     AdControl.Instance.saveAppStaticCum("7001");
                     if (ShoppingModel.Instance.Free_diamonds > 0)
                     {
-                        // The reward callback runs without checking isover, unlike the crystal
-                        // chest.
                         AdControl.Instance.playRewardedVideoAd(1, (bool isover, int adtype) =>
                         {
-                            ShoppingModel.Instance.Free_diamonds--;
-                            // Random.Range with ints excludes the upper bound, so this yields 30
-                            // to 99 diamonds.
-                            int awardnum = UnityEngine.Random.Range(30, 100);
-                            UIManager._instance.ShowTips("恭喜获得" + awardnum + "钻石");
-                            // Set to 61 because FreeDiamonTimeDown decrements before it displays,
-                            // so the first number shown is 60.
-                            ShoppingModel.Instance.Free_diamons_time = 61;
-                            ManagerController.changeDiamon(awardnum);
-                            FreeDraw();
-                            FreeDiamonTimeDown();
-                            AdControl.Instance.saveAppStaticCum("7002");
+                            if (isover)
+                            {
+                                ShoppingModel.Instance.Free_diamonds--;
+                                // Random.Range with ints excludes the upper bound, so this yields 30
+                                // to 99 diamonds.
+                                int awardnum = UnityEngine.Random.Range(30, 100);
+                                UIManager._instance.ShowTips("恭喜获得" + awardnum + "钻石");
+                                // Set to 61 because FreeDiamonTimeDown decrements before it displays,
+                                // so the first number shown is 60.
+                                ShoppingModel.Instance.Free_diamons_time = 61;
+                                ManagerController.changeDiamon(awardnum);
+                                FreeDraw();
+                                FreeDiamonTimeDown();
+                                AdControl.Instance.saveAppStaticCum("7002");
 
+                            }
                         });
                     }
                     else
@@ -239,16 +240,19 @@ public class ShoppingUIView : UIBase
                     {
                         AdControl.Instance.playRewardedVideoAd(1,(bool isover,int adtype) =>
                         {
-                            ShoppingModel.Instance.Free_fragment--;
-                            // The fragment draw grants coins, 30000 to 44999.
-                            int awardnum = UnityEngine.Random.Range(30000, 45000);
-                            ManagerController.changeCoin(awardnum);
-                            UIManager._instance.ShowTips("恭喜获得" + awardnum + "金币");
-                            ShoppingModel.Instance.Free_fragment_time = 61;
-                            FreeDraw();
-                            FreeFragmentTimeDown();
-                            AdControl.Instance.saveAppStaticCum("7004");
+                            if (isover)
+                            {
+                                ShoppingModel.Instance.Free_fragment--;
+                                // The fragment draw grants coins, 30000 to 44999.
+                                int awardnum = UnityEngine.Random.Range(30000, 45000);
+                                ManagerController.changeCoin(awardnum);
+                                UIManager._instance.ShowTips("恭喜获得" + awardnum + "金币");
+                                ShoppingModel.Instance.Free_fragment_time = 61;
+                                FreeDraw();
+                                FreeFragmentTimeDown();
+                                AdControl.Instance.saveAppStaticCum("7004");
 
+                            }
                         });
                     }
                     else
@@ -329,12 +333,15 @@ public class ShoppingUIView : UIBase
                     AdControl.Instance.saveAppStaticCum("7010");
                     AdControl.Instance.playRewardedVideoAd(1,(bool isover,int adty)=> 
                     {
-                        ShoppingModel.Instance.Ad_coin1_count--;
-                        awardnum = buycoin_list[0];
-                        ManagerController.changeCoin(awardnum);
-                        FreeCoin();
-                        UIManager._instance.ShowTips("恭喜获得" + awardnum + "金币");
-                        AdControl.Instance.saveAppStaticCum("7011");
+                        if (isover)
+                        {
+                            ShoppingModel.Instance.Ad_coin1_count--;
+                            awardnum = buycoin_list[0];
+                            ManagerController.changeCoin(awardnum);
+                            FreeCoin();
+                            UIManager._instance.ShowTips("恭喜获得" + awardnum + "金币");
+                            AdControl.Instance.saveAppStaticCum("7011");
+                        }
                     });
                     break;
             case "coin2":
@@ -397,8 +404,11 @@ public class ShoppingUIView : UIBase
                     AdControl.Instance.saveAppStaticCum("7006");
                     AdControl.Instance.playRewardedVideoAd(1, (bool isover, int adtype) =>
                     {
-                        AdControl.Instance.saveAppStaticCum("7007");
-                        UIManager._instance.Show(UIModel.WinOpenBox, new object[] { onclickobject.name }, true);
+                        if (isover)
+                        {
+                            AdControl.Instance.saveAppStaticCum("7007");
+                            UIManager._instance.Show(UIModel.WinOpenBox, new object[] { onclickobject.name }, true);
+                        }
                     });
                 break;
             case "Open_Crystal":

@@ -91,5 +91,6 @@ public class SoldierUIView : UIBase
 
     public void DevelopRole()
     {
+        UIManager._instance.getpanel<MainGameUI>(UIModel.MainGameUI).changepage(0);
     }
 }

@@ -129,7 +129,7 @@ public class WinOpenBox : UIBase
         {
             if (isover)
             {
-                UIManager._instance.ShowTips(this.box_type);
+                Show(new object[] { this.box_type });
             }
         }));
 
@@ -145,7 +145,7 @@ public class WinOpenBox : UIBase
             return;
         }
         ManagerController.changeDiamon(-200);
-        UIManager._instance.ShowTips(this.box_type);
+        Show(new object[] { this.box_type });
 
     }
 

@@ -11,13 +11,14 @@ public class DevelopmentTests : IClassFixture<ServerFixture>
     internal const string Role = "Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Role_Development/";
     internal const string Soldier = "Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Soldier_Development/SoldierList/SoldierItem(Clone)";
     const string Coins = "Canvas/TopUI/PlayerData/Coin/Num";
+    const string ToRole = StartScreen.Tabs + "RoleTab", ToSoldier = StartScreen.Tabs + "SoldierTab";
     readonly ServerFixture server;
     public DevelopmentTests(ServerFixture server) { this.server = server; }
 
     [Fact]
     public void BrowsingShowsEachRolesStats()
     {
-        var s = new Device(server).Play("show", "click " + Role + "NextRoleBtn", "show",
+        var s = new Device(server).Play(ToRole, "show", "click " + Role + "NextRoleBtn", "show",
             "click " + Role + "NextRoleBtn", "click " + Role + "NextRoleBtn", "click " + Role + "NextRoleBtn", "click " + Role + "NextRoleBtn", "show");
         Assert.Contains("RoleName \"骑士\"", s[0]);
         Assert.Contains("Fighting \"100\"", s[0]);
@@ -33,11 +34,11 @@ public class DevelopmentTests : IClassFixture<ServerFixture>
     public void WatchedVideosUnlockTheRoleWhichIsUsedAndKept()
     {
         var device = new Device(server);
-        var s = device.Play("click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "show",
+        var s = device.Play(ToRole, "click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "show",
             "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "show");
         Assert.Contains("ClockTimes \"当前观看次数1/3\"", s[0]);
         Assert.Contains(Role + "UseBox/UpBtn", s[1]);
-        var again = device.Play("show");
+        var again = device.Play(ToRole, "show");
         Assert.Contains("RoleName \"射手\"", again[0]);
         Assert.Contains(Role + "UseBox/UpBtn", again[0]);
     }
@@ -47,32 +48,41 @@ public class DevelopmentTests : IClassFixture<ServerFixture>
     {
         var device = new Device(server);
         device.Env["UNITY_AD_CLOSED"] = "1";
-        var s = device.Play("click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "show");
+        var s = device.Play(ToRole, "click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "show");
         Assert.Contains("ClockTimes \"当前观看次数0/3\"", s[0]);
+    }
+
+    [Fact]
+    public void DevelopHeroGoesToTheRolePage()
+    {
+        var s = new Device(server).Play(ToSoldier,
+            "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Soldier_Development/Hero/DevelopBtn", "show");
+        Assert.Contains(Role + "RoleName \"骑士\"", s[0]);
+        Assert.DoesNotContain("Soldier_Development/Hero", s[0]);
     }
 
     [Fact]
     public void UseSwitchesBackToAnUnlockedRole()
     {
         var device = new Device(server);
-        device.Play("click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2",
+        device.Play(ToRole, "click " + Role + "NextRoleBtn", "click " + Role + "UnlockBox/UnlockBtn", "wait 2",
             "click " + Role + "UnlockBox/UnlockBtn", "wait 2", "click " + Role + "UnlockBox/UnlockBtn", "wait 2");
-        var s = device.Play("click " + Role + "PrevRoleBtn", "show", "click " + Role + "LockBox/UseBtn", "show");
+        var s = device.Play(ToRole, "click " + Role + "PrevRoleBtn", "show", "click " + Role + "LockBox/UseBtn", "show");
         Assert.Contains("RoleName \"骑士\"", s[0]);
         Assert.Contains(Role + "LockBox/UseBtn", s[0]);
         Assert.Contains(Role + "UseBox/UpBtn", s[1]);
-        Assert.Contains("RoleName \"骑士\"", device.Play("show")[0]);
+        Assert.Contains("RoleName \"骑士\"", device.Play(ToRole, "show")[0]);
     }
 
     [Fact]
     public void UpgradePaysCoinsAndIsKept()
     {
         var device = new Device(server);
-        var s = device.Play("click " + Role + "UseBox/UpBtn", "show");
+        var s = device.Play(ToRole, "click " + Role + "UseBox/UpBtn", "show");
         Assert.Contains("Level \"lv:2\"", s[0]);
         Assert.Contains("Fighting \"110\"", s[0]);
         Assert.Contains(Coins + " \"4500\"", s[0]);
-        var again = device.Play("show")[0];
+        var again = device.Play(ToRole, "show")[0];
         Assert.Contains("Level \"lv:2\"", again);
         Assert.Contains("UpBtn/coinBox/Coin \"800\"", again);
     }
@@ -81,22 +91,22 @@ public class DevelopmentTests : IClassFixture<ServerFixture>
     public void StrengthenPaysCoinsAndIsKept()
     {
         var device = new Device(server);
-        var s = device.Play("click " + Role + "UseBox/StrengthBtn", "show");
+        var s = device.Play(ToRole, "click " + Role + "UseBox/StrengthBtn", "show");
         Assert.Contains("StrengthLevel \"等级：2 带兵数20\"", s[0]);
         Assert.Contains("Star2 <img star_on>", s[0]);
         Assert.Contains(Coins + " \"4500\"", s[0]);
-        Assert.Contains("StrengthBtn/coinBox/Coin \"1100\"", device.Play("show")[0]);
+        Assert.Contains("StrengthBtn/coinBox/Coin \"1100\"", device.Play(ToRole, "show")[0]);
     }
 
     [Fact]
     public void SoldierUnlockAndUpgradeAreKept()
     {
         var device = new Device(server);
-        var s = device.Play("click " + Soldier + "#2/UpLvBtn", "click " + Soldier + "/UpLvBtn", "show");
+        var s = device.Play(ToSoldier, "click " + Soldier + "#2/UpLvBtn", "click " + Soldier + "/UpLvBtn", "show");
         Assert.Contains(Soldier + "#2/UpLvBtn/Text \"升级\"", s[0]);
         Assert.Contains(Soldier + "/Fight \"战力:22\"", s[0]);
         Assert.Contains(Coins + " \"4800\"", s[0]);
-        var again = device.Play("show")[0];
+        var again = device.Play(ToSoldier, "show")[0];
         Assert.Contains(Soldier + "#2/UpLvBtn/Text \"升级\"", again);
         Assert.Contains(Soldier + "/Grade \"<color=#FFFB60>等级</color><color=#FFFFFF> 2</color>\"", again);
     }
@@ -106,9 +116,15 @@ public class DevelopmentTests : IClassFixture<ServerFixture>
 [Collection("Engine")]
 public class DevelopmentRuleTests : IClassFixture<ServerFixture>
 {
-    const string Role = DevelopmentTests.Role, Soldier = DevelopmentTests.Soldier;
+    const string Role = DevelopmentTests.Role, Soldier = DevelopmentTests.Soldier, Tabs = "Canvas/FirstRoot/MainGameUI/BottomUI2/";
     readonly ServerFixture server;
     public DevelopmentRuleTests(ServerFixture server) { this.server = server; }
+
+    static void GoTo(string tab)
+    {
+        EngineHost.Click(Tabs + tab);
+        EngineHost.RunUntilIdle();
+    }
 
     static void ShowRole(RoleList role) =>
         UnityEngine.Object.FindObjectOfType<DevelopmentUIView>().Show(new object[] { role });
@@ -117,6 +133,7 @@ public class DevelopmentRuleTests : IClassFixture<ServerFixture>
     public void UpgradeAtZeroCostTakesAVideoAndEndsAtMax()
     {
         InProcess.SignIn(server);
+        GoTo("RoleTab");
         RoleList role = GameData.role_data.Data[0];
         role.Grade = 10;
         ShowRole(role);
@@ -134,9 +151,24 @@ public class DevelopmentRuleTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
+    public void AVideoUpgradeClosedEarlyChangesNothing()
+    {
+        InProcess.SignIn(server);
+        GameData.role_data.Data[0].Grade = 10;
+        ShowRole(GameData.role_data.Data[0]);
+        Environment.SetEnvironmentVariable("UNITY_AD_CLOSED", "1");
+        EngineHost.Click(Role + "UseBox/UpBtn");
+        EngineHost.RunUntilIdle();
+        Environment.SetEnvironmentVariable("UNITY_AD_CLOSED", null);
+        Assert.Contains("视频未看完，无法获得奖励", EngineHost.Show());
+        Assert.Equal(10, GameData.role_data.Data[0].Grade);
+    }
+
+    [Fact]
     public void EveryFifthStrengthenTakesAVideo()
     {
         InProcess.SignIn(server);
+        GoTo("RoleTab");
         RoleList role = GameData.role_data.Data[0];
         role.Strength_lv = 5;
         ShowRole(role);
@@ -154,9 +186,11 @@ public class DevelopmentRuleTests : IClassFixture<ServerFixture>
     {
         InProcess.SignIn(server);
         GameData.player_data.Data.Coin = 100;
+        GoTo("RoleTab");
         string s = InProcess.Click(Role + "UseBox/UpBtn");
         Assert.Contains("金币不足", s);
         Assert.Contains("Level \"lv:1\"", s);
+        GoTo("SoldierTab");
         Assert.Contains("金币不足", InProcess.Click(Soldier + "/UpLvBtn"));
         Assert.Equal("1", GameData.role_soldier_data.Data[0].Grade);
     }
@@ -165,6 +199,7 @@ public class DevelopmentRuleTests : IClassFixture<ServerFixture>
     public void SoldierUpgradeFollowsAffordability()
     {
         InProcess.SignIn(server);
+        GoTo("SoldierTab");
         ManagerController.changeCoin(150 - GameData.player_data.Data.Coin);
         EngineHost.RunUntilIdle();
         string s = EngineHost.Show();
@@ -179,6 +214,7 @@ public class DevelopmentRuleTests : IClassFixture<ServerFixture>
     public void SoldierBreaksThroughByVideoAndEndsAtMax()
     {
         InProcess.SignIn(server);
+        GoTo("SoldierTab");
         var view = UnityEngine.Object.FindObjectOfType<SoldierUIView>();
         GameData.role_soldier_data.Data[0].Grade = "10";
         view.Show();

@@ -42,6 +42,17 @@ public class ShopTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
+    public void FreeDiamondsVideoClosedEarlyPaysNothing()
+    {
+        var device = new Device(server);
+        device.Env["UNITY_AD_CLOSED"] = "1";
+        var s = device.Play(ToShop, "click " + Shop + "FreeDraw/DiamondsCard/Diamonds", "show");
+        Assert.Equal("视频未看完，无法获得奖励", StartScreen.Text(s[0], "UITips/Bg/Text"));
+        Assert.Equal(300, Num(s[0], "TopUI/PlayerData/Diamond/Num"));
+        Assert.Contains("剩余次数：5/5", StartScreen.Text(s[0], "DiamondsCard/Count"));
+    }
+
+    [Fact]
     public void FreeCoinsByVideo()
     {
         var s = new Device(server).Play(ToShop, "click " + Shop + "FreeDraw/FragmentCard/Fragment", "show");
@@ -88,6 +99,23 @@ public class ShopTests : IClassFixture<ServerFixture>
         Assert.Contains(Box + "AwardBox/Award3/txt", s[2]);
         Assert.Contains(Box + "DiamonBtn [button]", s[2]);
         Assert.StartsWith("23:59:5", StartScreen.Text(s[2], "CrystalCard/Mask/time_txt"));
+    }
+
+    [Fact]
+    public void TwoHundredDiamondsOpenTheCrystalChestAgain()
+    {
+        const string Box = "Canvas/WinOpenBox/";
+        var s = new Device(server).Play(ToShop, "click " + Shop + "Chests/CrystalCard/Open_Crystal", "wait 4", "show",
+            "click " + Box + "DiamonBtn", "wait 4", "show");
+        int coins = Num(s[0], "TopUI/PlayerData/Coin/Num"), diamonds = Num(s[0], "TopUI/PlayerData/Diamond/Num") - 200;
+        for (int i = 1; i <= 3; i++)
+        {
+            int n = Num(s[1], Box + "AwardBox/Award" + i + "/txt");
+            if (s[1].Contains(Box + "AwardBox/Award" + i + "/icon <img icon_coin>")) coins += n; else diamonds += n;
+        }
+        Assert.Equal(coins, Num(s[1], "TopUI/PlayerData/Coin/Num"));
+        Assert.Equal(diamonds, Num(s[1], "TopUI/PlayerData/Diamond/Num"));
+        Assert.Contains(Box + "DiamonBtn [button]", s[1]);
     }
 
     [Fact]
