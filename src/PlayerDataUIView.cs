@@ -78,7 +78,9 @@ public class PlayerDataUIView : MonoBehaviour
 
 	{
 
-		UIManager._instance.Show(UIModel.setpanel, null, true);
+		Transform setpanel = UIManager._instance.Show(UIModel.setpanel, null, true).transform;
+		setpanel.Find("AudioToggle").GetComponent<Toggle>().SetIsOnWithoutNotify(GameData.player_data.Data.Audio_state == 0);
+		setpanel.Find("MusicToggle").GetComponent<Toggle>().SetIsOnWithoutNotify(GameData.player_data.Data.Music_state == 0);
 		AdControl.Instance.saveAppStaticCum("9002");
 	}
 }

@@ -10,6 +10,7 @@ public class RewardData
 
 public class RewardList
 {
+    public int Id { get; set; }
     //需要的段位
     public int Grade { get; set; }
     public string Reward_name { get; set; }

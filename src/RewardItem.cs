@@ -117,6 +117,7 @@ public class RewardItem : MonoBehaviour
         {
             return;
         }
+        UIManager._instance.getpanel<RewardView>(UIModel.RewardView).Receive(list_data);
     }
 
 }

@@ -78,12 +78,26 @@ public class RewardView : UIBase
         List<RewardList> list = GetReward();
         int count = list.Count;
         for(int i = 0;i < count;i++){
-            if(list[i].Reward_type == "0"){
-
-            }else if(list[i].Reward_type == "1"){
-
-            }
+            Receive(list[i]);
         }
+    }
+    //领取一个奖励
+    public void Receive(RewardList reward){
+        NetControl.Instance.ReceiveReward(reward.Id, (result, data) => {
+            if(!result){
+                UIManager._instance.ShowTips(data["msg"].ToString());
+                return;
+            }
+            reward.Receive = 1;
+            if(reward.Reward_type == "0"){
+                ManagerController.changeCoin(reward.Reward_num);
+            }else if(reward.Reward_type == "1"){
+                ManagerController.changeDiamon(reward.Reward_num);
+            }
+            UIManager._instance.ShowTips("恭喜获得" + reward.Reward_num + reward.Reward_name);
+            Show();
+            MainBattleUIView._instance.ShowRewardInfo();
+        });
     }
     //获取可领取的奖励
     private List<RewardList> GetReward(){

@@ -92,6 +92,20 @@ public class PanelTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
+    public void TierOneCoinsAreClaimedOnceByItsBoxAndAnUnreachedTierGivesNothing()
+    {
+        const string R = "Canvas/SecondRoot/RewardView/Content/RewardItem(Clone)";
+        var s = new Device(server).Play(B + "Reward/RewardBtn", "click " + R + "#9/Bg/Box1", "show",
+            "click " + R + "#9/Bg/Box1", "click " + R + "#8/Bg/Box2", "show");
+        Assert.Contains(Tip + "\"恭喜获得1000金币\"", s[0]);
+        Assert.Contains("Canvas/TopUI/PlayerData/Coin/Num \"6000\"", s[0]);
+        Assert.Contains(R + "#9/Bg/Box1/Item1(Clone)/Receive \"已领取\"", s[0]);
+        Assert.Contains("MainBattleUI/Reward/Name \"钻石X40\"", s[0]);
+        Assert.Contains("Canvas/TopUI/PlayerData/Coin/Num \"6000\"", s[1]);
+        Assert.Contains(Diamonds + "\"300\"", s[1]);
+    }
+
+    [Fact]
     public void NicknameEmptyRandomRenameAndSecondRenameRefused()
     {
         var device = new Device(server);
@@ -123,7 +137,7 @@ public class PanelTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void SettingsSwitchesReachTheServer()
+    public void SettingsSwitchesReachTheServerAndReopenAsSaved()
     {
         var device = new Device(server);
         var s = device.Play("click Canvas/TopUI/PlayerData/SettingBtn", "click Canvas/ThirdRoot/setpanel/AudioToggle",
@@ -132,12 +146,28 @@ public class PanelTests : IClassFixture<ServerFixture>
         var player = server.Server.State.GetPlayer(File.ReadAllText(Path.Combine(device.DataDir, "android_device_id.txt")).Trim());
         Assert.Equal(1, (int)player["audio_state"]);
         Assert.Equal(1, (int)player["music_state"]);
+        s = device.Play("click Canvas/TopUI/PlayerData/SettingBtn", "show", "click Canvas/ThirdRoot/setpanel/AudioToggle", "show");
+        Assert.Contains("Canvas/ThirdRoot/setpanel/AudioToggle [toggle off]", s[0]);
+        Assert.Contains("Canvas/ThirdRoot/setpanel/MusicToggle [toggle off]", s[0]);
+        Assert.Contains("Canvas/ThirdRoot/setpanel/AudioToggle [toggle on]", s[1]);
+        player = server.Server.State.GetPlayer(File.ReadAllText(Path.Combine(device.DataDir, "android_device_id.txt")).Trim());
+        Assert.Equal(0, (int)player["audio_state"]);
+    }
+
+    [Fact]
+    public void ClickingTheBottomTabThatIsOnKeepsItOn()
+    {
+        var s = new Device(server).Play("click Canvas/FirstRoot/MainGameUI/BottomUI2/BattleTab", "show");
+        Assert.Contains("MainGameUI/BottomUI2/BattleTab [toggle on]", s[0]);
     }
 }
 
 [Collection("Engine")]
-public class PanelRuleTests
+public class PanelRuleTests : IClassFixture<ServerFixture>
 {
+    readonly ServerFixture server;
+    public PanelRuleTests(ServerFixture server) { this.server = server; }
+
     static T Make<T>(string prefab) where T : Component
     {
         EngineHost.Reset();
@@ -177,5 +207,26 @@ public class PanelRuleTests
         }
         Assert.Equal("青铜一", item.GradName.text);
         Assert.Equal("Image/GradUp/grad3", item.GradIcon.sprite.name);
+    }
+
+    [Fact]
+    public void ClaimAllTakesEveryReachedRowAndTheServerRefusesASecondClaim()
+    {
+        const string R = "Canvas/SecondRoot/RewardView/";
+        InProcess.SignIn(server);
+        NetControl.Instance.setUserStart(5); // a won battle's stars: rank 2 on the server
+        GameData.player_data.Data.Rank = 2; // as the next sign-in reads it
+        InProcess.Open(UIModel.RewardView);
+        EngineHost.Click(R + "AllReceiveBtn");
+        EngineHost.RunUntilIdle();
+        Assert.Equal(6000, GameData.player_data.Data.Coin);
+        Assert.Equal(340, GameData.player_data.Data.Diamonds);
+        Assert.Equal(new[] { 1, 1, 0 }, new[] { GameData.reward_data.Data[0].Receive, GameData.reward_data.Data[1].Receive, GameData.reward_data.Data[2].Receive });
+        GameData.reward_data.Data[0].Receive = 0; // a stale list still offers tier 1
+        InProcess.Open(UIModel.RewardView);
+        EngineHost.Click(R + "Content/RewardItem(Clone)#9/Bg/Box1");
+        EngineHost.RunUntilIdle();
+        Assert.Contains("Canvas/UITips/Bg/Text \"奖励已领取\"", EngineHost.Show());
+        Assert.Equal(6000, GameData.player_data.Data.Coin);
     }
 }
