@@ -99,9 +99,8 @@ public class EquipmentItem : MonoBehaviour
             if(equip == null)
             {
                 int index = Gameconfig.Instance.GetIndex(data_equip.Id);
-                // Only the flag in local data is set. No view-refresh event is sent in this
-                // branch.
                 GameData.equip_data.Data[index].Is_wear = 1;
+                EventDispatcher.Instace.dispatchEvent(new Event("equip_view", null));
             }else
             {
                 int index_1 = Gameconfig.Instance.GetIndex(data_equip.Id);

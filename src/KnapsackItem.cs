@@ -51,7 +51,7 @@ public class KnapsackItem : MonoBehaviour
 
     private void ShowEquip(EquipList equip)
     {
-
+        num.text = equip.Item_num.ToString();
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ public class KnapsackItem : MonoBehaviour
         {
             return;
         }
-
+        UIManager._instance.Show(UIModel.InformationView, new object[] { type, data }, true);
     }
 
 

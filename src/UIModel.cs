@@ -43,6 +43,7 @@ public class UIModel
     public static string equipmentUIView = "EquipmentUIView";
     public static string blackMaskBg = "BlackMaskBg";
     public static string KnapsackView = "KnapsackView";
+    public static string InformationView = "InformationView";
     public static string Role_Development = "Role_Development";
     public static string SignView = "SignView";
     public static string TaskView = "TaskView";

@@ -22,9 +22,20 @@ public class KnapsackTests : IClassFixture<ServerFixture>
         Assert.Contains("KnapsackItem(Clone)/Num \"5\"", s);
         Assert.Contains("KnapsackItem(Clone)#3/Num \"1\"", s);
         Assert.Contains("KnapsackItem(Clone)#10", s);
+        Assert.Contains("KnapsackItem(Clone)#9/Num \"2\"", s); // two leather gloves
         Assert.Equal(new[] { 5, 3, 1 }, view.HeroFragmentLists.Select(f => f.Item_num));
         // purple ring, blue helmet, green corselet/necklace/weapon, white hands/weapon
         Assert.Equal(new[] { 4, 3, 2, 6, 7, 5, 1 }, view.EquipLists.Select(e => e.Id));
+    }
+
+    [Fact]
+    public void ASlotClickShowsTheItemsInformation()
+    {
+        InProcess.SignIn(server);
+        InProcess.Open(UIModel.KnapsackView, null);
+        string s = InProcess.Click("Canvas/KnapsackView/Content/KnapsackItem(Clone)#4");
+        Assert.Contains("InformationView/NameDes \"龙纹戒指(紫色)\"", s);
+        Assert.Contains("InformationView/Des \"刻有龙纹的戒指，攻击+90\"", s);
     }
 
     [Fact]
@@ -58,6 +69,17 @@ public class KnapsackTests : IClassFixture<ServerFixture>
         s = InProcess.Click(Equip + "/ItemBtn");
         Assert.Contains(Equip + "#2/ItemBtn/Text \"替换\"", s);
         Assert.Equal(1, GameLogin.Instance.GetEquipmentCount(UIModel.weapon).Id);
+    }
+
+    [Fact]
+    public void TwoWearsIntoAnEmptySlotLeaveOneWorn()
+    {
+        InProcess.SignIn(server);
+        GameLogin.Instance.GetEquipmentCount(UIModel.weapon).Is_wear = 0;
+        InProcess.Open(UIModel.equipmentUIView, UIModel.weapon);
+        InProcess.Click(Equip + "/ItemBtn");
+        InProcess.Click(Equip + "#2/ItemBtn");
+        Assert.Single(GameData.equip_data.Data, e => e.Equip_type == UIModel.weapon && e.Is_wear == 1);
     }
 
     [Fact]
