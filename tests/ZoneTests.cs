@@ -52,10 +52,10 @@ public class ZoneTests : IClassFixture<ServerFixture>, IDisposable
     public void WalkingIntoWaitingSoldiersGathersThemInFormationUpToTheTroopLimit()
     {
         Gameconfig.Instance.buff2count = 0;                       // no buff raising the limit on the way
-        Player.Maxsolidernumber = 2;
-        SteerTo(ResType.Soldier, r => true, () => Player.cursolidercount == 2);
-        Assert.Equal(2, Player.cursolidercount);
-        Assert.Contains("fightui/SoliderLimit \"2/2\"", EngineHost.Show());
+        int full = Player.Maxsolidernumber = Player.cursolidercount + 2;   // soldiers beside the start may have joined already
+        SteerTo(ResType.Soldier, r => true, () => Player.cursolidercount == full);
+        Assert.Equal(full, Player.cursolidercount);
+        Assert.Contains("fightui/SoliderLimit \"" + full + "/" + full + "\"", EngineHost.Show());
         EngineHost.Wait(2);
         foreach (Soldier s in Player.soliderlist)
         {
@@ -69,7 +69,7 @@ public class ZoneTests : IClassFixture<ServerFixture>, IDisposable
         SteerTo(ResType.Soldier, r => r == next, () => !next || next.State != ResState.Wait || Vector3.Distance(Player.transform.position, next.transform.position) < 1);
         Assert.Equal(ResState.Wait, next.State);
         Assert.Equal(RoleState.Wait, next.GetComponent<Soldier>().Role_State);
-        Assert.Equal(2, Player.cursolidercount);
+        Assert.Equal(full, Player.cursolidercount);
     }
 
     [Fact]
