@@ -1,8 +1,9 @@
 // Stands in for Simple Scroll-Snap (DanielLochner.Assets.SimpleScrollSnap), the customized copy
 // the game uses (with topMargin/bottomMargin). The panels are the children of `content`; they
-// all stay as they are (the real one lays them side by side); the host's screen shows only the current one. GoToPanel picks the target panel
-// and fires onPanelSelecting, onPanelSelected and onPanelChanging at once; the snap arrives on
-// the next Update, where CurrentPanel becomes the target and onPanelChanged fires.
+// all stay as they are (the real one lays them side by side); the host's screen shows only the
+// current one. GoToPanel picks the target panel and fires onPanelSelecting, onPanelSelected and
+// onPanelChanging at once; the snap arrives on the next Update, where CurrentPanel becomes the
+// target and onPanelChanged fires.
 using UnityEngine;
 using UnityEngine.Events;
 
