@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.Networking (UnityWebRequest, its async operation, UnityWebRequestMultimedia
-// and IMultipartFormSection): real HTTP through System.Net.Http on a background task. The setting
-// UNITY_URL_MAP ("from=to;from=to") rewrites URL prefixes, and EngineHost.PendingRequests counts the
-// requests whose reply the game has not yet picked up.
+// and IMultipartFormSection): real HTTP through System.Net.Http on a background task, one request after
+// another. The setting UNITY_URL_MAP ("from=to;from=to") rewrites URL prefixes, and
+// EngineHost.PendingRequests counts the requests whose reply the game has not yet picked up.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -68,6 +68,11 @@ namespace UnityEngine.Networking
 
         static readonly HttpClient directClient = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
         static readonly HttpClient proxiedClient = new HttpClient(new SocketsHttpHandler()) { Timeout = TimeSpan.FromSeconds(30) };
+
+        // Requests go out one after another in the order the game sends them, as over one connection: a
+        // reply that carries the whole player then holds every change sent before it.
+        static readonly object s_Order = new object();
+        static Task s_Last = Task.CompletedTask;
 
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         UnityWebRequestAsyncOperation operation;
@@ -165,7 +170,7 @@ namespace UnityEngine.Networking
             operation = new UnityWebRequestAsyncOperation();
             operation.webRequest = this;
             operation.Count();
-            Task.Run(Run);
+            lock (s_Order) s_Last = s_Last.ContinueWith(_ => Run(), TaskScheduler.Default).Unwrap();
             return operation;
         }
 
