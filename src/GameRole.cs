@@ -902,6 +902,10 @@ public class GameRole : MonoBehaviour, IBeHit
                         {
                             soldier.showshandianEffect(true);
                             soldier.behit(Gameconfig.Instance.skill1hit, gameObject, HitType.None);
+                            if (Role_State == RoleState.Die)
+                            {
+                                return; // killed by a rebound
+                            }
                             StartCoroutine(HideShandian(soldier, duartion));
                         }
                     }
@@ -1012,7 +1016,7 @@ public class GameRole : MonoBehaviour, IBeHit
             soldier.die(gr, true, true);
         }
         soliderlist.Clear();
-        cursolidercount = 0;
+        setsolidercount();
         skilllist.Clear();
         jipaostate = false;
         //死亡特效

@@ -149,6 +149,7 @@ public class PlayerController : GameRole
         transform.position = pos;
         gameObject.SetActive(true);
         Agent.enabled = true;
+        Agent.isStopped = false;
         Cur_hp = Max_hp;
         Attack_target = null;
         SetState(RoleState.Idle);

@@ -130,6 +130,11 @@ public class BattleRuleTests : IClassFixture<ServerFixture>, IDisposable
         Assert.DoesNotContain("FuHuoUI", screen);
         Assert.False(CBattle.Instance.HeroManager.IsPalyerDead());
         Assert.InRange(BattleTests.Soldiers(screen), 3, 15);                           // fuhuosolidercount, and any picked up since
+        Vector3 at = CBattle.Instance.PlayerController.transform.position;
+        EngineHost.Stick = new Vector2(at.x > 0 ? -1 : 1, 0);                           // toward the middle
+        EngineHost.Wait(1);
+        EngineHost.Stick = Vector2.zero;
+        Assert.InRange(Mathf.Abs(CBattle.Instance.PlayerController.transform.position.x - at.x), 2, 10);
         EngineHost.Wait(3.5f);                                                       // fuhuoinvincible
         KillPlayer();
         EngineHost.Wait(1);
