@@ -63,7 +63,11 @@ public class InformationView : UIBase
         }
         else if (data_1 != null && data_2 == null)
         {
-
+            slider.value = 0f;
+            num.text = data_1.Item_num.ToString();
+            name_des.text = "";
+            value.text = "";
+            des.text = "";
         }
         else if (data_1 == null && data_2 != null)
         {

@@ -53,12 +53,14 @@ public class DevelopmentTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void DevelopHeroGoesToTheRolePage()
+    public void DevelopHeroGoesToTheRolePageAndItsTab()
     {
         var s = new Device(server).Play(ToSoldier,
-            "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Soldier_Development/Hero/DevelopBtn", "show");
+            "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Soldier_Development/Hero/DevelopBtn", "show", ToSoldier, "show");
         Assert.Contains(Role + "RoleName \"骑士\"", s[0]);
         Assert.DoesNotContain("Soldier_Development/Hero", s[0]);
+        Assert.Contains("BottomUI2/RoleTab [toggle on]", s[0]);
+        Assert.Contains("Soldier_Development/Hero", s[1]);
     }
 
     [Fact]

@@ -36,6 +36,9 @@ public class KnapsackTests : IClassFixture<ServerFixture>
         string s = InProcess.Click("Canvas/KnapsackView/Content/KnapsackItem(Clone)#4");
         Assert.Contains("InformationView/NameDes \"龙纹戒指(紫色)\"", s);
         Assert.Contains("InformationView/Des \"刻有龙纹的戒指，攻击+90\"", s);
+        s = InProcess.Click("Canvas/KnapsackView/Content/KnapsackItem(Clone)");          // a fragment
+        Assert.Contains("InformationView/Num \"" + GameData.herofragment_data.Data[0].Item_num + "\"", s);
+        Assert.DoesNotContain("龙纹", s.Substring(s.IndexOf("InformationView")));
     }
 
     [Fact]

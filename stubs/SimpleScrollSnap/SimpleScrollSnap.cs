@@ -3,9 +3,11 @@
 // all stay as they are (the real one lays them side by side); the host's screen shows only the
 // current one. GoToPanel picks the target panel and fires onPanelSelecting, onPanelSelected and
 // onPanelChanging at once; the snap arrives on the next Update, where CurrentPanel becomes the
-// target and onPanelChanged fires.
+// target and onPanelChanged fires. The pagination's toggles stand for the panels in order: one
+// turned on goes to its panel, and a panel picked any other way turns its toggle on.
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace DanielLochner.Assets.SimpleScrollSnap
 {
@@ -16,6 +18,7 @@ namespace DanielLochner.Assets.SimpleScrollSnap
         public int startingPanel = 0;
         public float topMargin;
         public float bottomMargin;
+        public GameObject pagination;
 
         public UnityEvent onPanelSelecting = new UnityEvent();
         public UnityEvent onPanelSelected = new UnityEvent();
@@ -61,6 +64,11 @@ namespace DanielLochner.Assets.SimpleScrollSnap
         private void Awake()
         {
             Init();
+            for (int i = 0; pagination != null && i < pagination.transform.childCount; i++)
+            {
+                int panel = i;
+                pagination.transform.GetChild(i).GetComponent<Toggle>().onValueChanged.AddListener(on => { if (on) GoToPanel(panel); });
+            }
         }
 
         private void Init()
@@ -83,6 +91,7 @@ namespace DanielLochner.Assets.SimpleScrollSnap
             Init();
             if (NumberOfPanels == 0) return;
             targetPanel = Clamp(panelNumber);
+            if (pagination != null) pagination.transform.GetChild(targetPanel).GetComponent<Toggle>().SetIsOnWithoutNotify(true);
             moving = true;
             onPanelSelecting.Invoke();
             onPanelSelected.Invoke();
