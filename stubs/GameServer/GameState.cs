@@ -1,6 +1,7 @@
 // Stand-in for the game server's data (NetModel.Serverurl): one in-memory record per player, keyed by
 // token and by device id, each new player a copy of seed.json; replies are built from that record in
-// the shapes src/NetControl.cs and the views deserialize ({"code","msg","data"}).
+// the shapes src/NetControl.cs and the views deserialize ({"code","msg","data"}). Given a save file,
+// the players are read from it at start and written to it whenever one changes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -53,13 +55,15 @@ namespace GameServer
         readonly Dictionary<string, Player> by_device = new Dictionary<string, Player>();
         readonly Random random = new Random();
         int next_uid = 100001;
+        string save_path;
+        string saved;
 
         GameState(JObject seed)
         {
             this.seed = seed;
         }
 
-        internal static GameState Load(string seedPath)
+        internal static GameState Load(string seedPath, string savePath = null)
         {
             if (string.IsNullOrEmpty(seedPath))
             {
@@ -69,7 +73,34 @@ namespace GameServer
                     seedPath = Path.Combine(Path.GetDirectoryName(typeof(GameState).Assembly.Location) ?? "", "seed.json");
                 }
             }
-            return new GameState(JObject.Parse(File.ReadAllText(seedPath)));
+            var state = new GameState(JObject.Parse(File.ReadAllText(seedPath))) { save_path = savePath };
+            if (savePath != null && File.Exists(savePath))
+            {
+                state.saved = File.ReadAllText(savePath);
+                foreach (Player p in JsonConvert.DeserializeObject<List<Player>>(state.saved))
+                {
+                    state.by_device[p.Device] = p;
+                    state.by_token[p.Token] = p;
+                    state.next_uid = Math.Max(state.next_uid, p.Uid + 1);
+                }
+            }
+            return state;
+        }
+
+        /// <summary>
+        /// Writes every player to the save file, if there is one and something changed.
+        /// </summary>
+        internal void Save()
+        {
+            lock (this)
+            {
+                string text = save_path == null ? null : JsonConvert.SerializeObject(by_device.Values);
+                if (text != saved)
+                {
+                    File.WriteAllText(save_path, text);
+                    saved = text;
+                }
+            }
         }
 
         /// <summary>

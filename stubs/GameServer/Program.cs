@@ -55,11 +55,11 @@ namespace GameServer
 
         /// <summary>
         /// Starts the server on http://127.0.0.1:port (0 picks a free port). seedPath defaults to
-        /// seed.json beside the binary.
+        /// seed.json beside the binary; savePath, when given, keeps the players between starts.
         /// </summary>
-        public static Handle Start(int port = 0, string seedPath = null)
+        public static Handle Start(int port = 0, string seedPath = null, string savePath = null)
         {
-            GameState state = GameState.Load(seedPath);
+            GameState state = GameState.Load(seedPath, savePath);
 
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions
             {
@@ -130,6 +130,7 @@ namespace GameServer
             else
             {
                 reply = state.Handle(path, fields);
+                state.Save();
             }
             if (reply == null)
             {
@@ -159,7 +160,8 @@ namespace GameServer
                     port = p;
                 }
             }
-            using (Handle handle = Start(port))
+            string save = Environment.GetEnvironmentVariable("GAME_SERVER_SAVE");
+            using (Handle handle = Start(port, null, string.IsNullOrEmpty(save) ? null : save))
             {
                 Console.WriteLine("listening on " + handle.Url);
                 Console.Out.Flush();
