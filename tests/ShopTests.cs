@@ -14,6 +14,16 @@ public class ShopTests : IClassFixture<ServerFixture>
 
     static int Num(string screen, string pathEnd) => int.Parse(StartScreen.Text(screen, pathEnd));
 
+    // Adds the open-box window's three rewards to coins or diamonds, by each one's icon.
+    static void AddAwards(string screen, ref int coins, ref int diamonds)
+    {
+        for (int i = 1; i <= 3; i++)
+        {
+            int n = Num(screen, "Canvas/WinOpenBox/AwardBox/Award" + i + "/txt");
+            if (screen.Contains("Canvas/WinOpenBox/AwardBox/Award" + i + "/icon <img icon_coin>")) coins += n; else diamonds += n;
+        }
+    }
+
     static int Award(string tip, string unit)
     {
         Match m = Regex.Match(tip ?? "", "恭喜获得(\\d+)" + unit);
@@ -86,11 +96,7 @@ public class ShopTests : IClassFixture<ServerFixture>
             "click " + Shop + "Chests/GoldCard/Open_Gold", "wait 4", "show", "click " + Box + "CloseBtn",
             "click " + Shop + "Chests/CrystalCard/Open_Crystal", "wait 4", "show");
         int coins = 5000, diamonds = 300 - 66;
-        for (int i = 1; i <= 3; i++)
-        {
-            int n = Num(s[0], Box + "AwardBox/Award" + i + "/txt");
-            if (s[0].Contains(Box + "AwardBox/Award" + i + "/icon <img icon_coin>")) coins += n; else diamonds += n;
-        }
+        AddAwards(s[0], ref coins, ref diamonds);
         Assert.Equal(coins, Num(s[0], "TopUI/PlayerData/Coin/Num"));
         Assert.Equal(diamonds, Num(s[0], "TopUI/PlayerData/Diamond/Num"));
         Assert.Contains(Box + "AdBtn [button]", s[0]);
@@ -108,11 +114,7 @@ public class ShopTests : IClassFixture<ServerFixture>
         var s = new Device(server).Play(ToShop, "click " + Shop + "Chests/CrystalCard/Open_Crystal", "wait 4", "show",
             "click " + Box + "DiamonBtn", "wait 4", "show");
         int coins = Num(s[0], "TopUI/PlayerData/Coin/Num"), diamonds = Num(s[0], "TopUI/PlayerData/Diamond/Num") - 200;
-        for (int i = 1; i <= 3; i++)
-        {
-            int n = Num(s[1], Box + "AwardBox/Award" + i + "/txt");
-            if (s[1].Contains(Box + "AwardBox/Award" + i + "/icon <img icon_coin>")) coins += n; else diamonds += n;
-        }
+        AddAwards(s[1], ref coins, ref diamonds);
         Assert.Equal(coins, Num(s[1], "TopUI/PlayerData/Coin/Num"));
         Assert.Equal(diamonds, Num(s[1], "TopUI/PlayerData/Diamond/Num"));
         Assert.Contains(Box + "DiamonBtn [button]", s[1]);
