@@ -209,7 +209,7 @@ public class BaseAI:MonoBehaviour {
                         // Code 2 means the target is within 10 units. A weak bot breaks off here,
                         // except in the final phase.
                         if (!ItemSpawn._instance.IsFinal() && isAttackEscape()) {                            
-                            state_type = AITag.state_escape;
+                            State_type = AITag.state_escape;
                             getEsCapeDirect(Attack_target);
                         }
                         break;
@@ -526,7 +526,7 @@ public class BaseAI:MonoBehaviour {
         // either way around the vertical.
         move_target_point = move_target_point * (UnityEngine.Random.Range(4.5f, 12));
         move_target_point.y = transform.position.y;
-        move_target_point = Quaternion.AngleAxis(UnityEngine.Random.Range(-90f, 90f), Vector3.up) * (move_target_point - transform.position) + transform.position;
+        move_target_point = Quaternion.AngleAxis(UnityEngine.Random.Range(-90f, 90f), Vector3.up) * move_target_point;
         escape_target = target;
         escape_direc = move_target_point;
     }

@@ -59,9 +59,9 @@ public class CountdownItem : MonoBehaviour
             }
             if (t <= 0)
             {
+                timer = 0;
                 if (isHide)
                 {
-                    timer = 0;
                     gameObject.SetActive(false);
                 }
 

@@ -9,7 +9,7 @@ public class DamagePopup : MonoBehaviour
 
     public static DamagePopup Create(Transform pfDamagePopup, Vector3 position, string damageAmount, bool isCriticalHit)
     {
-        Transform damagePopupTransform = Instantiate(pfDamagePopup, position, Quaternion.identity);
+        Transform damagePopupTransform = PoolManager.Pools["fightpool"].Spawn(pfDamagePopup, position, Quaternion.identity);
         DamagePopup damagePopup = damagePopupTransform.GetComponent<DamagePopup>();
         damagePopup.Setup(damageAmount, isCriticalHit);
         return damagePopup;

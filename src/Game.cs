@@ -134,7 +134,7 @@ public class Game : MonoBehaviour
         {
             return;
         }
-        // From the pool (as DamagePopup.Create, but reusing the popups it despawns there).
+        // From the pool, as DamagePopup.Create, and coloured by the side that was hit.
         Transform item = PoolManager.Pools["fightpool"].Spawn(damagePopup, at.transform.position + Vector3.up * 2, Quaternion.identity);
         if (item == null)
         {

@@ -11,7 +11,7 @@ class TestStript : Singleton<TestStript>
 
         Vector3 pos = new Vector3(0, 0, 0);
 
-        int areaMask = NavMesh.GetAreaFromName("Walkable");
+        int areaMask = 1 << NavMesh.GetAreaFromName("Walkable");
         NavMeshHit hit;
         if (UnityEngine.AI.NavMesh.SamplePosition(pos, out hit, 0.1f, areaMask)) {
             Vector3 a = hit.position;

@@ -61,7 +61,7 @@ namespace Battle
             return _res;
         }
         /// <summary>
-        /// Returns null for an empty list.
+        /// Returns null when the list is empty or no entry is inside the safe zone.
         /// </summary>
         internal GameObject GetRecentRes(List<GameObject> list, Vector3 pos, bool isInSecurityBox = true)
         {
@@ -70,6 +70,10 @@ namespace Battle
             float dis = float.PositiveInfinity;
             for (int i = 0; i < list.Count; i++)
             {
+                if (isInSecurityBox && !CBattle.Instance.IsInSecurityBox(list[i]))//如果只找安全区的物品
+                {
+                    continue;
+                }
                 dis = Vector3.SqrMagnitude(pos - (list[i].gameObject.transform.position));
                 if (dis < min)
                 {

@@ -57,7 +57,8 @@ namespace Battle
             }
         }
         /// <summary>
-        /// Every SpawnTime seconds it queues SpawnCount more, trimmed to fit MaxCount. For example,
+        /// Every SpawnTime seconds it queues SpawnCount more, trimmed to fit MaxCount and what is
+        /// left under MaxTotalCount. For example,
         /// with MaxCount 10, 8 alive and SpawnCount 5, the backlog becomes 2. While either cap is
         /// reached the timer stays at 0, so a full SpawnTime must pass after space frees up.
         /// </summary>
@@ -83,6 +84,7 @@ namespace Battle
                 {
                     NeedCreateCount += define.SpawnCount;
                 }
+                NeedCreateCount = Mathf.Min(NeedCreateCount, define.MaxTotalCount - TotalCount);
             }
         }
 
