@@ -30,6 +30,16 @@ public class EventDispatcher
         listeners[eventType].OnEvent += handler;
     }
 
+    //移除监听
+    public void removeEventListener(string eventType, EventListener.EventListenerDelegate handler)
+    {
+        EventListener listener;
+        if (listeners.TryGetValue(eventType, out listener))
+        {
+            listener.OnEvent -= handler;
+        }
+    }
+
     //派发事件
     public void dispatchEvent(Event evt)
     {

@@ -17,7 +17,7 @@ public class HorseracePanel : UIBase
     private bool isScrolling2 = false;
     /// <summary>
     /// data[0] is the message and data[1] the banner index: 1 scrolls on horse1, 2 pops on horse2.
-    /// Init runs first, so messages queued by an earlier Show are dropped.
+    /// Init runs first and keeps messages queued by an earlier Show, so they scroll in turn.
     /// </summary>
     public override void Show(object[] data = null, bool needblack = false)
     {
@@ -40,8 +40,8 @@ public class HorseracePanel : UIBase
 
     public void Init()
     {
-        m_MsgQueue = new Queue<string>();
-        m_MsgQueue2 = new Queue<string>();
+        m_MsgQueue = m_MsgQueue ?? new Queue<string>();
+        m_MsgQueue2 = m_MsgQueue2 ?? new Queue<string>();
     }
     /// <summary>
     /// Grows horse2 vertically over 1s, holds 2s, shrinks over 1s, then hides it. Killing first

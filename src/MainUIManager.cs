@@ -65,7 +65,7 @@ public class MainUIManager : MonoBehaviour
             cam[i].targetTexture = Texture;
 
         }
-        Texture = new RenderTexture(512, 512, 512);
+        Texture = new RenderTexture(512, 512, 16);
         shibei.targetTexture = Texture;
 
         UIManager._instance.getpanel<MainGameUI>(UIModel.MainGameUI).refreshPanel();

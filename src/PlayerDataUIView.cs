@@ -36,6 +36,7 @@ public class PlayerDataUIView : MonoBehaviour
 
     private void OnDestroy()
     {
+        EventDispatcher.Instace.removeEventListener("updatetopui", updateui);
         ManagerController.CoinChange -= OnCoinChanged;
         ManagerController.DiamonChange -= OnCoinChanged;
     }

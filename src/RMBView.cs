@@ -301,11 +301,12 @@ public class RMBView : UIBase
 
             if (result == true)
             {
-                // The entry is found again using the current choose_index; Day comes from the
-                // response's data.day, Status is raised locally, and the view is then refreshed.
-                List<int> day_data = getTargetDaySignDay();
-               GameData.tixiansign_data.Data[day_data[2]].Day =  int.Parse(data["data"]["day"].ToString());
-               GameData.tixiansign_data.Data[day_data[2]].Status+=1;
+                // The entry is found again by the signed amount, which the player may have changed
+                // while the request ran; Day comes from the response's data.day, Status is raised
+                // locally, and the view is then refreshed.
+                int entry = GameData.tixiansign_data.Data.FindIndex(e => e.Money == money.ToString());
+               GameData.tixiansign_data.Data[entry].Day =  int.Parse(data["data"]["day"].ToString());
+               GameData.tixiansign_data.Data[entry].Status+=1;
                 ChooseClick(choose_index);
             }
         });

@@ -34,7 +34,7 @@ public class WinDanGrading : MonoBehaviour
         }
         set
         {
-            _DanGradingNowLevel = value;
+            _DanGradingMaxLevel = value;
         }
     }
     int _DanGradingNowLevel;
