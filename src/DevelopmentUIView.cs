@@ -239,7 +239,7 @@ public class DevelopmentUIView : UIBase
                     InitView();
                     ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 3);
                     AudioManager._instance.PlayAudioByName("waiweishengji");
-                    playFill();
+                    playFill(upFillMask);
                      AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+3)).ToString());
                 }
             });
@@ -259,7 +259,7 @@ public class DevelopmentUIView : UIBase
             ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 2);
             setUpCoin(roleList.Grade);
             InitView();
-            playFill();
+            playFill(upFillMask);
         }
     }
     /// <summary>
@@ -286,7 +286,7 @@ public class DevelopmentUIView : UIBase
                     InitView();
                     ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 4);
                     AudioManager._instance.PlayAudioByName("tupo");
-                    playFill();
+                    playFill(strengthFillMask);
                     AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+6)).ToString());
                 }
             });
@@ -306,7 +306,7 @@ public class DevelopmentUIView : UIBase
             roleList.Strength_lv++;
             setStrengUpCoin(roleList.Strength_lv);
             InitView();
-            playFill();
+            playFill(strengthFillMask);
         }
     }
     /// <summary>
@@ -390,17 +390,17 @@ public class DevelopmentUIView : UIBase
         // Strengthen costs come from the same Upgrade_num list, taking every second entry.
         lv = lv <= 1 ? 1 : lv;
         List<int> upConfigs = roleList.Upgrade_num;
-        // Capped at level 15 or the list length; -1 marks max.
-        if (lv > upConfigs.Count || lv >= 15)
+        // Capped at level 15 or where the list has no cost for lv; -1 marks max.
+        if ((lv - 1) * 2 >= upConfigs.Count || lv >= 15)
         {
             strengthTxt.text = "MAX";
             strength_coin = -1;
+            strengthBtn.transform.Find("coinBox").gameObject.SetActive(true);
             strengthBtn.transform.Find("adBox").gameObject.SetActive(false);
             Tools.ToolMono.SetBtnInteractable(strengthBtn__, false);
             return;
         }
-        // Example: lv 3 reads Upgrade_num[4]; the index exceeds the list once lv passes half its
-        // length, well before lv exceeds Count.
+        // Example: lv 3 reads Upgrade_num[4].
         strength_coin = upConfigs[(lv - 1) * 2];
         strengthTxt.text = "" + strength_coin;
 
@@ -419,11 +419,11 @@ public class DevelopmentUIView : UIBase
         }
     }
 
-    void playFill()
+    void playFill(UnityArmatureComponent fillMask)
     {
-        if(!upFillMask.gameObject.activeSelf)
-            upFillMask.gameObject.SetActive(true);
-        upFillMask.animation.Play("newAnimation",1);
+        if(!fillMask.gameObject.activeSelf)
+            fillMask.gameObject.SetActive(true);
+        fillMask.animation.Play("newAnimation",1);
     }
     /// <summary>
     /// True once lv passes the number of configured upgrade costs.

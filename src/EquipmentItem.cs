@@ -76,7 +76,7 @@ public class EquipmentItem : MonoBehaviour
             }
             // Status 2 makes BtnClick ignore the click.
             btn_status = 2;
-            item_btn.transform.GetChild(0).GetComponent<Text>().text = "装备";
+            item_btn.transform.GetChild(0).GetComponent<Text>().text = "已穿戴";
         }
 
     }

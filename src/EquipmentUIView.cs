@@ -79,7 +79,11 @@ public class EquipmentUIView : UIBase
         }
         else
         {
-            // With an empty list the old rows stay active under the no-equipment text.
+            // With an empty list the old rows are hidden under the no-equipment text.
+            for (int i = 0; i < content.transform.childCount; i++)
+            {
+                content.transform.GetChild(i).gameObject.SetActive(false);
+            }
             no_equip_des.SetActive(true);
         }
     }

@@ -58,6 +58,7 @@ public class KnapsackUIView : UIBase
         int itemContentCount = knapsack_content.transform.childCount;
         if (itemRoleCount > 0)
         {
+            knapsack_content.SetActive(true);
             // Walk the larger of data count and existing children: extra data creates slots, extra
             // children are hidden.
             int maxCount = itemRoleCount > itemContentCount ? itemRoleCount : itemContentCount;
@@ -67,11 +68,11 @@ public class KnapsackUIView : UIBase
                 {
                     if (i < itemfragCount)
                     {
-                        // The first empty stack stops the whole pass; later items and leftover old
-                        // slots are left as they were.
+                        // An empty stack gets no slot (or its old slot is hidden) and the pass goes
+                        // on.
                         if (HeroFragmentLists[i].Item_num <= 0)
                         {
-                            return;
+                            continue;
                         }
                         GameObject go;
                         go = GameObject.Instantiate(knapsack_item, knapsack_content.transform);
@@ -82,7 +83,7 @@ public class KnapsackUIView : UIBase
                     {
                         if (EquipLists[i - itemfragCount].Item_num <= 0)
                         {
-                            return;
+                            continue;
                         }
                         GameObject go;
                         go = GameObject.Instantiate(knapsack_item, knapsack_content.transform);
@@ -101,7 +102,7 @@ public class KnapsackUIView : UIBase
                         if (HeroFragmentLists[i].Item_num <= 0)
                         {
                             knapsack_content.transform.GetChild(i).gameObject.SetActive(false);
-                            return;
+                            continue;
                         }
                         GameObject go = knapsack_content.transform.GetChild(i).gameObject;
                         go.SetActive(true);
@@ -112,7 +113,7 @@ public class KnapsackUIView : UIBase
                         if (EquipLists[i - itemfragCount].Item_num <= 0)
                         {
                             knapsack_content.transform.GetChild(i).gameObject.SetActive(false);
-                            return;
+                            continue;
                         }
                         GameObject go = knapsack_content.transform.GetChild(i).gameObject;
                         go.SetActive(true);

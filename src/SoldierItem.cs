@@ -166,8 +166,8 @@ public class SoldierItem : MonoBehaviour
         up_lv_txt.gameObject.SetActive(up_coin != 0 || is_unlock == 0 ||  quality >= soldier_data.Solider_fighting.Count);
 
 
-        // The nested check repeats the outer condition, so a locked troop always ends with the
-        // upgrade button showing Unlock and click_type 0.
+        // A locked troop shows the disabled unlock button until the player's rank reaches its
+        // unlock level; from then on the upgrade button shows Unlock with click_type 0.
         if (is_unlock == 0)//未解锁
         {
             upLvBtn.SetActive(false);
@@ -176,7 +176,7 @@ public class SoldierItem : MonoBehaviour
             //判断按钮是否可点击，根据临时数据
             unLockBtn.GetComponent<Button>().interactable = false;
 
-            if (is_unlock == 0)//解锁
+            if (player_grade >= unlock_grade)//解锁
             {
                 //解锁
                 unLockBtn.GetComponent<Button>().interactable = true;

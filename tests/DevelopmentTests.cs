@@ -101,15 +101,16 @@ public class DevelopmentTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void SoldierUnlockAndUpgradeAreKept()
+    public void SoldierUpgradeIsKeptAndATroopAboveTheRankStaysLocked()
     {
         var device = new Device(server);
-        var s = device.Play(ToSoldier, "click " + Soldier + "#2/UpLvBtn", "click " + Soldier + "/UpLvBtn", "show");
-        Assert.Contains(Soldier + "#2/UpLvBtn/Text \"升级\"", s[0]);
+        var s = device.Play(ToSoldier, "click " + Soldier + "#2/UnLockBtn", "click " + Soldier + "/UpLvBtn", "show");
+        Assert.Contains(Soldier + "#2/UnLockBtn [button disabled]", s[0]); // 战士 needs rank 2, a new player is rank 1
+        Assert.DoesNotContain(Soldier + "#2/UpLvBtn", s[0]);
         Assert.Contains(Soldier + "/Fight \"战力:22\"", s[0]);
         Assert.Contains(Coins + " \"4800\"", s[0]);
         var again = device.Play(ToSoldier, "show")[0];
-        Assert.Contains(Soldier + "#2/UpLvBtn/Text \"升级\"", again);
+        Assert.Contains(Soldier + "#2/UnLockBtn [button disabled]", again);
         Assert.Contains(Soldier + "/Grade \"<color=#FFFB60>等级</color><color=#FFFFFF> 2</color>\"", again);
     }
 }
@@ -153,26 +154,31 @@ public class DevelopmentRuleTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void AVideoUpgradeClosedEarlyChangesNothing()
+    public void AVideoUpgradeOrStrengthenClosedEarlyChangesNothing()
     {
         InProcess.SignIn(server);
         GameData.role_data.Data[0].Grade = 10;
+        GameData.role_data.Data[0].Strength_lv = 5;
         ShowRole(GameData.role_data.Data[0]);
         Environment.SetEnvironmentVariable("UNITY_AD_CLOSED", "1");
         EngineHost.Click(Role + "UseBox/UpBtn");
         EngineHost.RunUntilIdle();
-        Environment.SetEnvironmentVariable("UNITY_AD_CLOSED", null);
         Assert.Contains("视频未看完，无法获得奖励", EngineHost.Show());
+        EngineHost.Click(Role + "UseBox/StrengthBtn");
+        EngineHost.RunUntilIdle();
+        Environment.SetEnvironmentVariable("UNITY_AD_CLOSED", null);
         Assert.Equal(10, GameData.role_data.Data[0].Grade);
+        Assert.Equal(5, GameData.role_data.Data[0].Strength_lv);
     }
 
     [Fact]
-    public void EveryFifthStrengthenTakesAVideo()
+    public void EveryFifthStrengthenTakesAVideoAndTheCostListEndsIt()
     {
         InProcess.SignIn(server);
         GoTo("RoleTab");
         RoleList role = GameData.role_data.Data[0];
         role.Strength_lv = 5;
+        role.Upgrade_num = role.Upgrade_num.GetRange(0, 10); // 10 costs: level 6 has none, so it is the last
         ShowRole(role);
         Assert.Contains("StrengthLevel \"等级：5 带兵数35<color=lime> +1</color>\"", EngineHost.Show());
         EngineHost.Click(Role + "UseBox/StrengthBtn");
@@ -180,6 +186,7 @@ public class DevelopmentRuleTests : IClassFixture<ServerFixture>
         string s = EngineHost.Show();
         Assert.Contains("StrengthLevel \"等级：6 带兵数40\"", s);
         Assert.Contains("Star2 <img star_off>", s);
+        Assert.Contains("StrengthBtn/coinBox/Coin \"MAX\"", s);
         Assert.Equal(5000, GameData.player_data.Data.Coin);
     }
 
@@ -210,6 +217,19 @@ public class DevelopmentRuleTests : IClassFixture<ServerFixture>
         ManagerController.changeCoin(100);
         EngineHost.RunUntilIdle();
         Assert.Contains(Soldier + "/UpLvBtn/Red", EngineHost.Show());
+    }
+
+    [Fact]
+    public void ATroopUnlocksOnceThePlayersRankReachesItsLevel()
+    {
+        InProcess.SignIn(server);
+        GoTo("SoldierTab");
+        GameData.player_data.Data.Rank = 2;
+        UnityEngine.Object.FindObjectOfType<SoldierUIView>().Show();
+        Assert.Contains(Soldier + "#3/UnLockBtn [button disabled]", EngineHost.Show()); // 骑兵 needs rank 3
+        string s = InProcess.Click(Soldier + "#2/UpLvBtn");
+        Assert.Contains(Soldier + "#2/UpLvBtn/Text \"升级\"", s);
+        Assert.Equal(1, GameData.role_soldier_data.Data[1].Is_unclock);
     }
 
     [Fact]

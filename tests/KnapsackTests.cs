@@ -42,18 +42,26 @@ public class KnapsackTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
-    public void AnEmptyStackEndsTheListAndNothingHidesTheContent()
+    public void AnEmptyStackIsSkippedAndTheContentComesBackWithItems()
     {
         InProcess.SignIn(server);
         GameData.herofragment_data.Data[2].Item_num = 0;
         InProcess.Open(UIModel.KnapsackView, null);
         string s = EngineHost.Show();
         Assert.Contains("KnapsackItem(Clone)#2/Num \"3\"", s);
-        Assert.DoesNotContain("KnapsackItem(Clone)#3", s);
+        Assert.Contains("KnapsackItem(Clone)#9/Num \"1\"", s);              // the equipment follows
+        GameData.herofragment_data.Data[1].Item_num = 0;                     // the 3, sorted in place
+        GameData.equip_data.Data.First(e => e.Id == 5).Item_num = 3;         // the gloves
+        InProcess.Open(UIModel.KnapsackView, null);
+        Assert.Contains("KnapsackItem(Clone)#7/Num \"3\"", EngineHost.Show());
+        var fragments = GameData.herofragment_data.Data.ToList();
         GameData.herofragment_data.Data.Clear();
         GameData.equip_data.Data.Clear();
         InProcess.Open(UIModel.KnapsackView, null);
         Assert.DoesNotContain("KnapsackView/Content", EngineHost.Show());
+        GameData.herofragment_data.Data.AddRange(fragments);
+        InProcess.Open(UIModel.KnapsackView, null);
+        Assert.Contains("KnapsackView/Content/KnapsackItem(Clone)/Num \"5\"", EngineHost.Show());
     }
 
     [Fact]
@@ -63,7 +71,7 @@ public class KnapsackTests : IClassFixture<ServerFixture>
         InProcess.Open(UIModel.equipmentUIView, UIModel.weapon);
         string s = EngineHost.Show();
         Assert.Contains(Equip + "/Name \"铁剑(普通)\"", s);
-        Assert.Contains(Equip + "/ItemBtn/Text \"装备\"", s);
+        Assert.Contains(Equip + "/ItemBtn/Text \"已穿戴\"", s);
         Assert.Contains(Equip + "#2/Name \"青铜长剑(优秀)\"", s);
         Assert.Contains(Equip + "#2/ItemBtn/Text \"替换\"", s);
         s = InProcess.Click(Equip + "#2/ItemBtn");
@@ -94,15 +102,17 @@ public class KnapsackTests : IClassFixture<ServerFixture>
         Assert.Equal(2, GameLogin.Instance.GetEquipmentCount(UIModel.corselet).Id);
         GameData.equip_data.Data.First(e => e.Equip_type == UIModel.necklace).Item_num = 0;
         InProcess.Open(UIModel.equipmentUIView, UIModel.necklace);
-        Assert.Contains("EquipmentUIView/NoEquip \"暂无装备\"", EngineHost.Show());
+        string s = EngineHost.Show();
+        Assert.Contains("EquipmentUIView/NoEquip \"暂无装备\"", s);
+        Assert.DoesNotContain(Equip, s);                                     // nor the corselet's row
     }
 
     [Fact]
     public void MarqueeScrollsQueuedMessagesAndPopsTheSecondBanner()
     {
         InProcess.SignIn(server);
-        var panel = (HorseracePanel)InProcess.Open(UIModel.HorseRace, "first", 1);
-        panel.AddMessage("second", 1);
+        InProcess.Open(UIModel.HorseRace, "first", 1);
+        InProcess.Open(UIModel.HorseRace, "second", 1);   // shown again while the first one scrolls
         Assert.Contains("Horse1/Msg \"first\"", EngineHost.Show());
         EngineHost.Wait(6.5f);
         Assert.Contains("Horse1/Msg \"second\"", EngineHost.Show());
