@@ -94,7 +94,7 @@ public class AudioManager : MonoBehaviour
     {
         // The clip is set so that the clip check in StopAudio passes.
         audioSource_audio.clip = ac;
-        audioSource_audio.PlayOneShot(ac);
+        audioSource_audio.PlayOneShot(ac, sound_volume);
     }
 
     #endregion
@@ -128,6 +128,7 @@ public class AudioManager : MonoBehaviour
             audioSource_music.Stop();
 
         audioSource_music.clip = ac;
+        audioSource_music.volume = sound_volume;
         audioSource_music.Play();
 
         audioSource_music.loop = isloop;

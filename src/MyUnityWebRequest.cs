@@ -58,13 +58,13 @@ public class MyUnityWebRequest : MonoBehaviour {
         foreach (KeyValuePair<string, string> kv in data)
         {
            
-            url = url + kv.Key + "=" +kv.Value + "&";
+            url = url + kv.Key + "=" + System.Uri.EscapeDataString(kv.Value + "") + "&";
         }
 
         // Trims the last character, which is the trailing "&" after at least one pair or the bare
         // "?" when data is empty. Example: url "a" with {x:1} gives "a?x=1&" and then "a?x=1";
-        // with no pairs it gives "a?" and then "a". Keys and values are appended as given, without
-        // URL escaping.
+        // with no pairs it gives "a?" and then "a". Keys are appended as given; values are
+        // URL-escaped (a null value as an empty string), so a space, "&" or "=" stays in its value.
         url = url.Substring(0,url.Length-1);
         // currenturl and currenttime are overwritten on every call, so with several requests in
         // flight they only describe the most recent one.
@@ -146,9 +146,8 @@ public class MyUnityWebRequest : MonoBehaviour {
     /// <param name="dictionaryData">post数据集合</param>
     IEnumerator _myPost(string serverURL, Dictionary<string, string> dictionaryData, System.Action<bool, string> callback = null)
     {
-        // The request is not wrapped in using, unlike _myGet, so it is not disposed here once the
-        // coroutine ends.
-        UnityWebRequest uwr = UnityWebRequest.Post(serverURL, dictionaryData);
+        // Disposed once the coroutine ends, as in _myGet.
+        using (UnityWebRequest uwr = UnityWebRequest.Post(serverURL, dictionaryData))
         {
             yield return uwr.SendWebRequest();
             // With a null callback the request still runs, but its result is dropped without any
@@ -227,10 +226,10 @@ public class MyUnityWebRequest : MonoBehaviour {
     /// <param name="actionResult"></param>
     IEnumerator _DownloadFile(string url, string downloadFilePathAndName, System.Action<UnityWebRequest> actionResult)
     {
-        UnityWebRequest uwr = new UnityWebRequest(url, UnityWebRequest.kHttpVerbGET);
+        using var uwr = new UnityWebRequest(url, UnityWebRequest.kHttpVerbGET);
         // DownloadHandlerFile writes the body straight to the given path, so the full response is
         // never held in memory. The caller gets the request object and has to check its error
-        // state itself.
+        // state itself, synchronously: the request is disposed once the coroutine ends.
         uwr.downloadHandler = new DownloadHandlerFile(downloadFilePathAndName);
         yield return uwr.SendWebRequest();
         if (actionResult != null)
@@ -276,7 +275,8 @@ public class MyUnityWebRequest : MonoBehaviour {
     {
         UnityWebRequest www = new UnityWebRequest(url);
 
-        DownloadHandlerAssetBundle handler = new DownloadHandlerAssetBundle(www.url, System.UInt32.MaxValue);
+        // A CRC of 0 skips the checksum check.
+        DownloadHandlerAssetBundle handler = new DownloadHandlerAssetBundle(www.url, 0);
         www.downloadHandler = handler;
         //Send the request and wait for a response
         yield return www.SendWebRequest();
@@ -392,7 +392,7 @@ public class MyUnityWebRequest : MonoBehaviour {
         // Content-Type header below.
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(jsondata);
         //Post请求需要使用UploadHandlerRaw传递参数
-        var _request = new UnityWebRequest(hostPath, "POST");
+        using var _request = new UnityWebRequest(hostPath, "POST");
         _request.uploadHandler = new UploadHandlerRaw(bytes);
         // A buffer download handler is attached explicitly because a request built with the
         // constructor would otherwise have no body to read in the callback.

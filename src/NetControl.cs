@@ -156,9 +156,10 @@ public class NetControl
         {
             NetModel.Instance.IsNet = true;
         }
-        // The float factor makes the division fractional, so 4 loads give 0.9 * 4 / 8 = 0.45.
-        // loadCount is never reset here, so a later successful GetUserInfo counts again.
-        EventDispatcher.Instace.dispatchEvent(new qy.Event("updatedateloading", 0.9f * loadCount / 8));
+        // The float factor makes the division fractional, so 4 loads give 0.9 * 4 / 11, about 0.33,
+        // and all eleven give 0.9. A successful GetUserInfo resets loadCount before it counts itself
+        // and starts the loaders again.
+        EventDispatcher.Instace.dispatchEvent(new qy.Event("updatedateloading", 0.9f * loadCount / 11));
     }
 
     /// <summary>
@@ -200,6 +201,7 @@ public class NetControl
                         // player_data must be set before the loaders start, since later handlers
                         // such as setUserPower and setUserStart write into its Data.
                         GameData.player_data = JsonConvert.DeserializeObject<PlayerData>(data);
+                        loadCount = 0;
                         LoadingProgress();
                         // The ten loaders run concurrently and can finish in any order. Each one
                         // that succeeds calls LoadingProgress once.
@@ -272,8 +274,8 @@ public class NetControl
                 {
                     UnityEngine.Debug.Log("请求出错--GetFragmentData" + json["msg"].ToString());
                     // A failure in any config loader re-runs GetUserInfo. On success that starts
-                    // all ten loaders again, including ones that already succeeded, and each retry
-                    // uses one of the user_count attempts.
+                    // the count over and all ten loaders again, including ones that already
+                    // succeeded, and each retry uses one of the user_count attempts.
                     GetUserInfo(true);
                 }
             }
@@ -809,10 +811,20 @@ public class NetControl
     }
 
     /// <summary>
+    /// Attempt counter for GetRedBalance, never reset, like user_count: at most six requests.
+    /// </summary>
+    int red_count;
+    /// <summary>
     /// 获取提现余额
     /// </summary>
     public void GetRedBalance()
     {
+        if (red_count > 5)
+        {
+            return;
+        }
+
+        red_count++;
         string url = NetModel.Instance.Serverurl + "Gameapi/getRedBalance";
         string token = NetModel.Instance.Token;
         string type = NetModel.Instance.OsType;
@@ -830,7 +842,7 @@ public class NetControl
             {
                 JObject json = JObject.Parse(data);
                 // Success also requires a non-empty money value. Any other reply issues the same
-                // request again, so the loop ends only on such a reply or on a failed request.
+                // request again while red_count allows it.
                 if (int.Parse(json["code"].ToString()) == 1 && json["data"]["money"].ToString().Length > 0)
                 {
                     GameData.Redbalance_data = JsonConvert.DeserializeObject<RedBalanceData>(data);
@@ -935,10 +947,20 @@ public class NetControl
     }
 
     /// <summary>
+    /// Attempt counter for GetSignInfoNew, never reset, like user_count: at most six requests.
+    /// </summary>
+    int sign_count;
+    /// <summary>
     /// 获取红包状态
     /// </summary>
     private void GetSignInfoNew()
     {
+        if (sign_count > 5)
+        {
+            return;
+        }
+
+        sign_count++;
         string url = NetModel.Instance.Serverurl + "api/getSignInfoNew";
         string token = NetModel.Instance.Token;
         string type = NetModel.Instance.OsType;
@@ -960,8 +982,7 @@ public class NetControl
                 else
                 {
                     UnityEngine.Debug.Log("请求出错--GetSignInfoNew" + json["msg"].ToString());
-                    // Retries itself on every code other than 1; only a success or a failed
-                    // request ends the loop.
+                    // Retries itself on every code other than 1 while sign_count allows it.
                     GetSignInfoNew();
                 }
             }

@@ -97,6 +97,22 @@ public class StartTests : IClassFixture<ServerFixture>
     }
 
     [Fact]
+    public void RefusedLoadsAreAskedSixTimesAndMainStaysClosed()
+    {
+        // the fragments, red balance and cash-out sign-in loads reach a path that refuses them (code 0, "金额错误")
+        var device = new Device(server);
+        string api = "https://api.game-service.example/", refuse = "=" + server.Server.Url + "api/withdrawalSignNew;";
+        device.Env["UNITY_URL_MAP"] = api + "Wddjw/getFragmentData" + refuse + api + "Gameapi/getRedBalance" + refuse + api + "api/getSignInfoNew" + refuse
+            + string.Join(";", new[] { api, "https://cps.game-service.example/", "https://analytics.example/" }.Select(u => u + "=" + server.Server.Url));
+        var s = device.Play("wait 2", "show");
+        // each refused fragments load signs in again and restarts every load: the count starts over, so main stays closed
+        Assert.Equal(6, StartScreen.Count(device.Errors, "请求出错--GetFragmentData"));
+        Assert.Equal(6, StartScreen.Count(device.Errors, "请求出错--GetRedBalance"));
+        Assert.Equal(6, StartScreen.Count(device.Errors, "请求出错--GetSignInfoNew"));
+        Assert.DoesNotContain("MainGameUI", s[0]);
+    }
+
+    [Fact]
     public void WatchedVideoOpensTheCrystalChestASkippedOneDoesNot()
     {
         var device = new Device(server);
@@ -143,7 +159,7 @@ public class StartLoadingTests : IClassFixture<ServerFixture>
         net.LoadingProgress();
         Assert.True(NetModel.Instance.IsNet);
         Assert.Equal(11, progress.Count);
-        Assert.Equal(0.45f, progress[3], 3);
+        Assert.Equal(0.327f, progress[3], 3);
         NetModel.Instance.IsNet = false;
     }
 }
