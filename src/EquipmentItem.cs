@@ -21,10 +21,10 @@ public class EquipmentItem : MonoBehaviour
     //按钮状态1为装备装备，2为已穿戴
     private int btn_status = 0;
 
-    public void Init(EquipList data,EquipList value)
+    public void Init(EquipList data,EquipList wornEquip)
     {
         data_equip = data;    
-        equip = value;
+        equip = wornEquip;
         UpdateAndShow();
     }
 
@@ -103,12 +103,12 @@ public class EquipmentItem : MonoBehaviour
                 EventDispatcher.Instace.dispatchEvent(new Event("equip_view", null));
             }else
             {
-                int index_1 = Gameconfig.Instance.GetIndex(data_equip.Id);
-                int index_2 = Gameconfig.Instance.GetIndex(equip.Id);
+                int newIndex = Gameconfig.Instance.GetIndex(data_equip.Id);
+                int wornIndex = Gameconfig.Instance.GetIndex(equip.Id);
                 // Swapping wears the new item and unwears the old one, then asks the equip view to
                 // rebuild.
-                GameData.equip_data.Data[index_1].Is_wear = 1;
-                GameData.equip_data.Data[index_2].Is_wear = 0;
+                GameData.equip_data.Data[newIndex].Is_wear = 1;
+                GameData.equip_data.Data[wornIndex].Is_wear = 0;
                 EventDispatcher.Instace.dispatchEvent(new Event("equip_view", null));
             }
         } 

@@ -26,7 +26,7 @@ public class EquipmentUIView : UIBase
     /// <param name="evt"></param>
     void EquipUpdate(Event evt)
     {
-        equip = GameLogin.Instance.GetEquipmentCount(panel_data[0].ToString());
+        equip = GameLogin.Instance.GetWornEquipment(panel_data[0].ToString());
         UpdateAndShow();
     }
 
@@ -41,7 +41,7 @@ public class EquipmentUIView : UIBase
         // data[0] is the key passed to GameLogin for both the list and the count lookup; Show
         // needs a non-null data array.
         equipLists = GameLogin.Instance.GetEquipmentData(panel_data[0].ToString());
-        equip = GameLogin.Instance.GetEquipmentCount(panel_data[0].ToString());
+        equip = GameLogin.Instance.GetWornEquipment(panel_data[0].ToString());
         UpdateAndShow();
     }
     /// <summary>
@@ -60,8 +60,7 @@ public class EquipmentUIView : UIBase
             {
                 if (i >= itemCount)
                 {
-                    GameObject go;
-                    go = GameObject.Instantiate(equip_item, content.transform);
+                    GameObject go = GameObject.Instantiate(equip_item, content.transform);
                     go.SetActive(true);
                     go.GetComponent<EquipmentItem>().Init(equipLists[i], equip);
                 }

@@ -153,7 +153,7 @@ public class GameLogin : MonoBehaviour
     }
 
     //某部位正在穿戴的装备, null if none
-    public EquipList GetEquipmentCount(string slotKey)
+    public EquipList GetWornEquipment(string slotKey)
     {
         foreach (EquipList item in GameData.equip_data.Data)
         {

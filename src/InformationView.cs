@@ -19,8 +19,8 @@ public class InformationView : UIBase
     public Text des;
     [Tooltip("按钮消耗数值")]
     public Text consume;//数字消耗
-    HeroFragmentList data_1 = null;
-    EquipList data_2 = null;
+    HeroFragmentList fragmentData = null;
+    EquipList equipData = null;
     int type = -1;
     /// <summary>
     /// 0碎片，1装备
@@ -32,21 +32,19 @@ public class InformationView : UIBase
         // Reset so nothing from the previous item carries over when data is null or of an unknown
         // type.
         type = -1;
-        data_1 = null;
-        data_2 = null;
+        fragmentData = null;
+        equipData = null;
         base.Show(data, needblack);
         if (data != null)
         {
             if ((int)data[0] == 0)
             {
-                HeroFragmentList data1 = (HeroFragmentList)data[1];
-                data_1 = data1;
+                fragmentData = (HeroFragmentList)data[1];
                 type = 0;
             }
             else if ((int)data[0] == 1)
             {
-                EquipList data1 = (EquipList)data[1];
-                data_2 = data1;
+                equipData = (EquipList)data[1];
                 type = 1;
             }
         }
@@ -61,32 +59,32 @@ public class InformationView : UIBase
         {
             return;
         }
-        else if (data_1 != null && data_2 == null)
+        else if (fragmentData != null && equipData == null)
         {
             slider.value = 0f;
-            num.text = data_1.Item_num.ToString();
+            num.text = fragmentData.Item_num.ToString();
             name_des.text = "";
             value.text = "";
             des.text = "";
         }
-        else if (data_1 == null && data_2 != null)
+        else if (fragmentData == null && equipData != null)
         {
-            name_des.text = data_2.Equipname + "(" + Gameconfig.Instance.getQualityName(data_2.Quality)+")";
-            num.text = data_2.Item_num.ToString();
-            des.text = data_2.Des;
+            name_des.text = equipData.Equipname + "(" + Gameconfig.Instance.getQualityName(equipData.Quality)+")";
+            num.text = equipData.Item_num.ToString();
+            des.text = equipData.Des;
             // Shows the first non-empty stat in the order fighting, hp, defense; if all are empty
             // the old text remains.
-            if (data_2.Fighting != "")
+            if (equipData.Fighting != "")
             {
-                value.text = data_2.Fighting;
+                value.text = equipData.Fighting;
             }
-            else if (data_2.Hp != "")
+            else if (equipData.Hp != "")
             {
-                value.text = data_2.Hp;
+                value.text = equipData.Hp;
             }
-            else if (data_2.Equip_defense != "")
+            else if (equipData.Equip_defense != "")
             {
-                value.text = data_2.Equip_defense;
+                value.text = equipData.Equip_defense;
             }
         }
     }

@@ -53,15 +53,14 @@ public class KnapsackUIView : UIBase
         // Fragments fill the first slots and equipment follows, so an equipment index is i minus
         // the fragment count.
         int itemfragCount = HeroFragmentLists.Count;
-        int itemequipCount = EquipLists.Count;
-        int itemRoleCount = HeroFragmentLists.Count + EquipLists.Count;
+        int itemCount = HeroFragmentLists.Count + EquipLists.Count;
         int itemContentCount = knapsack_content.transform.childCount;
-        if (itemRoleCount > 0)
+        if (itemCount > 0)
         {
             knapsack_content.SetActive(true);
             // Walk the larger of data count and existing children: extra data creates slots, extra
             // children are hidden.
-            int maxCount = itemRoleCount > itemContentCount ? itemRoleCount : itemContentCount;
+            int maxCount = itemCount > itemContentCount ? itemCount : itemContentCount;
             for (int i = 0; i < maxCount; i++)
             {
                 if (i >= itemContentCount)
@@ -91,7 +90,7 @@ public class KnapsackUIView : UIBase
                         go.GetComponent<KnapsackItem>().Init(new object[]{1,EquipLists[i - itemfragCount]});
                     }
                 }
-                else if (i >= itemRoleCount)
+                else if (i >= itemCount)
                 {
                     knapsack_content.transform.GetChild(i).gameObject.SetActive(false);
                 }

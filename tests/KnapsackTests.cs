@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Knapsack, equipment and marquee panels (issue 9). No button opens them, so after sign-in each test
+/// Knapsack, equipment and marquee panels. No button opens them, so after sign-in each test
 /// opens its panel the way any caller in the program does: UIManager._instance.Show with its name.
 /// </summary>
 [Collection("Engine")]
@@ -76,17 +76,17 @@ public class KnapsackTests : IClassFixture<ServerFixture>
         Assert.Contains(Equip + "#2/ItemBtn/Text \"替换\"", s);
         s = InProcess.Click(Equip + "#2/ItemBtn");
         Assert.Contains(Equip + "/ItemBtn/Text \"替换\"", s);
-        Assert.Equal(7, GameLogin.Instance.GetEquipmentCount(UIModel.weapon).Id);
+        Assert.Equal(7, GameLogin.Instance.GetWornEquipment(UIModel.weapon).Id);
         s = InProcess.Click(Equip + "/ItemBtn");
         Assert.Contains(Equip + "#2/ItemBtn/Text \"替换\"", s);
-        Assert.Equal(1, GameLogin.Instance.GetEquipmentCount(UIModel.weapon).Id);
+        Assert.Equal(1, GameLogin.Instance.GetWornEquipment(UIModel.weapon).Id);
     }
 
     [Fact]
     public void TwoWearsIntoAnEmptySlotLeaveOneWorn()
     {
         InProcess.SignIn(server);
-        GameLogin.Instance.GetEquipmentCount(UIModel.weapon).Is_wear = 0;
+        GameLogin.Instance.GetWornEquipment(UIModel.weapon).Is_wear = 0;
         InProcess.Open(UIModel.equipmentUIView, UIModel.weapon);
         InProcess.Click(Equip + "/ItemBtn");
         InProcess.Click(Equip + "#2/ItemBtn");
@@ -99,7 +99,7 @@ public class KnapsackTests : IClassFixture<ServerFixture>
         InProcess.SignIn(server);
         InProcess.Open(UIModel.equipmentUIView, UIModel.corselet);
         InProcess.Click(Equip + "/ItemBtn");
-        Assert.Equal(2, GameLogin.Instance.GetEquipmentCount(UIModel.corselet).Id);
+        Assert.Equal(2, GameLogin.Instance.GetWornEquipment(UIModel.corselet).Id);
         GameData.equip_data.Data.First(e => e.Equip_type == UIModel.necklace).Item_num = 0;
         InProcess.Open(UIModel.equipmentUIView, UIModel.necklace);
         string s = EngineHost.Show();
