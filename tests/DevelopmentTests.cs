@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The role and soldier pages (issue 6), as a person uses them through the host.</summary>
+/// <summary>The role and soldier pages, as a person uses them through the host.</summary>
 public class DevelopmentTests : IClassFixture<ServerFixture>
 {
     internal const string Role = "Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/Role_Development/";

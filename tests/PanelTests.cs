@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 7: sign-in, daily tasks, rank list, tier rewards, nickname, stamina, settings.</summary>
+/// <summary>The pop-up panels: sign-in, daily tasks, rank list, tier rewards, nickname, stamina, settings.</summary>
 public class PanelTests : IClassFixture<ServerFixture>
 {
     const string B = "click Canvas/FirstRoot/MainGameUI/ScrollSnap/Content/MainBattleUI/";
