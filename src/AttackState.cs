@@ -113,10 +113,10 @@ public class AttackState : IState
             {
                 skill_id_arr = skill_id_arr2;
             }
-            var val1 = Random.Range(0.0f, 1.0f);
+            var roll = Random.Range(0.0f, 1.0f);
             int release_num = 0;
             // There is an 80% chance to cast one skill and a 20% chance to cast two.
-            if (val1 > 0.2)
+            if (roll > 0.2)
             {
                 release_num = 1;
             }

@@ -365,7 +365,7 @@ public class BaseAI:MonoBehaviour {
         this.isMove = isMove;
         if (!isMove) {
             return 1;
-        };
+        }
         float dis = gameObject.GetComponent<Enemy>().AIMove(target_pos);
         this.dis = dis;
         if (dis == -1) {//target nav不可达
@@ -384,9 +384,9 @@ public class BaseAI:MonoBehaviour {
     }
 
     protected void RandomMove() {
-        Vector3 random_ = FindContrller.Instance.getRandomPoint(transform.position.y);
-        random_point = random_;
-        enemy.AIMove(random_);
+        Vector3 point = FindContrller.Instance.getRandomPoint(transform.position.y);
+        random_point = point;
+        enemy.AIMove(point);
     }
 
     /// <summary>
@@ -520,15 +520,15 @@ public class BaseAI:MonoBehaviour {
         if (z == 0) {
             z = 0.5f;
         }
-        Vector3 move_target_point = new Vector3(x, transform.position.y, z);
-        move_target_point = move_target_point.normalized;
+        Vector3 direction = new Vector3(x, transform.position.y, z);
+        direction = direction.normalized;
         // The away vector is scaled to a random 4.5 to 12 units, then turned by up to 90 degrees
         // either way around the vertical.
-        move_target_point = move_target_point * (UnityEngine.Random.Range(4.5f, 12));
-        move_target_point.y = transform.position.y;
-        move_target_point = Quaternion.AngleAxis(UnityEngine.Random.Range(-90f, 90f), Vector3.up) * move_target_point;
+        direction = direction * (UnityEngine.Random.Range(4.5f, 12));
+        direction.y = transform.position.y;
+        direction = Quaternion.AngleAxis(UnityEngine.Random.Range(-90f, 90f), Vector3.up) * direction;
         escape_target = target;
-        escape_direc = move_target_point;
+        escape_direc = direction;
     }
 
     protected void RunToCircle() {

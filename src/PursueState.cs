@@ -33,7 +33,6 @@ public class PursueState : IState
             owner.jipao(true);
             owner.Attack_target = PursuitTarget.gameObject;
             var enemy_inRangobj = owner.findclosestSoliderAround(PursuitTarget);
-            var enemy_rangrole = enemy_inRangobj.GetComponent<GameRole>();
             owner.AIMove(enemy_inRangobj.transform.position);
 
             owner.setSoliderAtkTarget(PursuitTarget.gameObject); // 设置小兵攻击其他单位

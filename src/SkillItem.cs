@@ -60,20 +60,20 @@ public class SkillItem : MonoBehaviour
 
     private int finalskillid = 0;
 
-    public void setskillId(Gameconfig.Skill val, GameObject _target)
+    public void setskillId(Gameconfig.Skill skill, GameObject _target)
     {
-        skillid = val.skillid;
+        skillid = skill.skillid;
         skilltime.text = "";
-        coldTime = val.cd;
-        atkarea = val.atkarea;
-        duartion = val.duartion;
+        coldTime = skill.cd;
+        atkarea = skill.atkarea;
+        duartion = skill.duartion;
         target = _target;
         // Without a target, useskill does nothing, but onclick still removes the skill.
         if (target)
         {
             targetgamerole = target.GetComponent<GameRole>();
         }
-        finalskillid = val.skillid;
+        finalskillid = skill.skillid;
 
         Transform finger_t = transform.Find("finger");
         // Resets before the hint starts, because FingerChange stops once is_use is true.

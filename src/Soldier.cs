@@ -68,8 +68,7 @@ public class Soldier : GameRole
     //绕某点飞行 Vector3 pos绕的点，Vector3 axis飞行轴 float angle 角度
     private Vector3 RotateRound(Vector3 position, Vector3 center, Vector3 axis, float angle)
     {
-        Vector3 point = Quaternion.AngleAxis(angle, axis) * (position - center) + center;//飞行后对于A的位置 + A点位置得到绝对位置
-        return point;
+        return Quaternion.AngleAxis(angle, axis) * (position - center) + center;//飞行后对于A的位置 + A点位置得到绝对位置
     }
 
     //获取敌阵 中队长位置 第i,j个位置
@@ -160,8 +159,7 @@ public class Soldier : GameRole
             //Soldier速度只跟随hero
             if (Fllow_target.CompareTag(Gameconfig.Instance.herotag))
             {
-                float heroSpeed = Fllow_target.GetComponent<zFrame.Example.ThirdPersonSolution>().speed;
-                Agent.speed = heroSpeed;
+                Agent.speed = Fllow_target.GetComponent<zFrame.Example.ThirdPersonSolution>().speed;
             }
             FaceTarget();
 
@@ -314,13 +312,13 @@ public class Soldier : GameRole
             GameRole targetrole = Hero;
             if (targetrole.Attack_target)
             {
-                GameRole tartolerole = targetrole.Attack_target.GetComponent<GameRole>();
+                GameRole herotargetrole = targetrole.Attack_target.GetComponent<GameRole>();
                 if (Attack_target && Attack_target.activeSelf && Attack_target.GetComponent<GameRole>().Role_State != RoleState.Die)
                 {
                     GameRole mytargetrole = Attack_target.GetComponent<GameRole>();
                     // Drops the current target when it is no longer on the same camp as the hero's
                     // target (a chest has none), or when it is invisible.
-                    if (tartolerole == null || mytargetrole.Item_camp != tartolerole.Item_camp || mytargetrole.invisible)//阵营不同或者隐身
+                    if (herotargetrole == null || mytargetrole.Item_camp != herotargetrole.Item_camp || mytargetrole.invisible)//阵营不同或者隐身
                         Attack_target = null;
                     else
                     {
@@ -433,8 +431,8 @@ public class Soldier : GameRole
 
         if (hit != 0)
         {
-            string color = hitType == HitType.Rebound ? "<font=\"simhei\">反伤</font>" : "";
-            Game.instance.showflowdamgetext(color + (-hit).ToString(), this.gameObject);
+            string prefix = hitType == HitType.Rebound ? "<font=\"simhei\">反伤</font>" : "";
+            Game.instance.showflowdamgetext(prefix + (-hit).ToString(), this.gameObject);
         }
 
         if (Cur_hp <= 0)
@@ -443,8 +441,7 @@ public class Soldier : GameRole
             Cur_hp = 0;
             if (attack_obj)
             {
-                float fight = 0;
-                attacrole.DefeatReward(fight);
+                attacrole.DefeatReward(0);
                 GameRole atkhero = attacrole.Hero;
                 if (Role_State != RoleState.Die)
                 {

@@ -18,17 +18,17 @@ class TestStript : Singleton<TestStript>
         }
     }
     /// <summary>
-    /// Returns the Level of the first grading whose star range contains start. When none matches,
+    /// Returns the Level of the first grading whose star range contains stars. When none matches,
     /// it returns the Level of the last grading. Gradings must not be empty, or g stays null.
     /// </summary>
-    private int getGradLevel(int start)
+    private int getGradLevel(int stars)
     {
         GradingDefine g = null;
         for (int i = 0; i < DataManager.Instance.Gradings.Count; ++i)
         {
             g = DataManager.Instance.Gradings[i];
 
-            if (g.MinStars <= start && g.MaxStars >= start)
+            if (g.MinStars <= stars && g.MaxStars >= stars)
             {
                 return g.Level;
             }

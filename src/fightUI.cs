@@ -107,7 +107,7 @@ public class fightUI : UIBase
     }
 
     private Vector3[] linePointList;//飞行路径控制点数组
-    private int index = 0;     //记录当前遍历到的点
+    private int finger_index = 0;     //当前手指图片的索引
     //飞行路径，设置点
     public IEnumerator Move()
     {
@@ -251,9 +251,9 @@ public class fightUI : UIBase
         {
             return;
         }   
-        // Toggles index between 0 and 1, so finger_arr needs at least two sprites.
-        index = index != 0 ? 0 : 1;
-        finger.sprite = finger_arr[index];
+        // Toggles finger_index between 0 and 1, so finger_arr needs at least two sprites.
+        finger_index = finger_index != 0 ? 0 : 1;
+        finger.sprite = finger_arr[finger_index];
         Invoke("ShowFinger",0.55f);
     }
     //提示语言

@@ -22,12 +22,12 @@ namespace Ai
             // entry. A repeated ConfigId makes Add throw.
             for (int i = (int)Managers.LEVEL_TYPE.Guide; i <= (int)Managers.LEVEL_TYPE.Army; i++)
             {
-                var item = new Dictionary<int, int>();
-                foreach (var v in Managers.DataManager.Instance.AIs[(Managers.LEVEL_TYPE)i])
+                var weights = new Dictionary<int, int>();
+                foreach (var entry in Managers.DataManager.Instance.AIs[(Managers.LEVEL_TYPE)i])
                 {
-                    item.Add(v.Value.ConfigId, v.Value.Rate);
+                    weights.Add(entry.Value.ConfigId, entry.Value.Rate);
                 }
-                AIWeights.Add((Managers.LEVEL_TYPE)i, item);
+                AIWeights.Add((Managers.LEVEL_TYPE)i, weights);
             }
         }
 

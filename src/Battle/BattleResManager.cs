@@ -42,7 +42,7 @@ namespace Battle
         /// </summary>
         internal T GetRecentRes<T>(List<T> list, Vector3 pos, bool isInSecurityBox = true) where T : MonoBehaviour
         {
-            var _res = default(T);
+            var nearest = default(T);
             float min = float.PositiveInfinity;
             float dis = float.PositiveInfinity;
             for (int i = 0; i < list.Count; i++)
@@ -55,17 +55,17 @@ namespace Battle
                 if (dis < min)
                 {
                     min = dis;
-                    _res = list[i];
+                    nearest = list[i];
                 }
             }
-            return _res;
+            return nearest;
         }
         /// <summary>
         /// Returns null when the list is empty or no entry is inside the safe zone.
         /// </summary>
         internal GameObject GetRecentRes(List<GameObject> list, Vector3 pos, bool isInSecurityBox = true)
         {
-            GameObject resPos = null;
+            GameObject nearest = null;
             float min = float.PositiveInfinity;
             float dis = float.PositiveInfinity;
             for (int i = 0; i < list.Count; i++)
@@ -78,10 +78,10 @@ namespace Battle
                 if (dis < min)
                 {
                     min = dis;
-                    resPos = list[i];
+                    nearest = list[i];
                 }
             }
-            return resPos;
+            return nearest;
         }
     }
 }

@@ -84,9 +84,9 @@ namespace Battle
                     item.transform.localPosition = pos;
                     item.name = tag + index;
                 }
-                Res tp = item.AddComponent<Res>();
-                tp.Init(ResType.buff, index);
-                Buff_list.Add(tp);
+                Res res = item.AddComponent<Res>();
+                res.Init(ResType.buff, index);
+                Buff_list.Add(res);
                 yield return null;
             }
         }

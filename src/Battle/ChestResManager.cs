@@ -90,9 +90,9 @@ namespace Battle
                 }
                 // The chest prefab must already carry a Chest component.
                 item.GetComponent<Chest>().SetDefine(chestDefine);
-                Res tp = item.AddComponent<Res>();
-                tp.Init(ResType.Chest, id);
-                Chest_List.Add(tp);
+                Res res = item.AddComponent<Res>();
+                res.Init(ResType.Chest, id);
+                Chest_List.Add(res);
                 yield return null;
             }
         }

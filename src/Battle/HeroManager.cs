@@ -34,10 +34,10 @@ namespace Battle
         internal void Init(Managers.LEVEL_TYPE levelType)
         {
             Clear();
-            GameObject m_player = CreatePlayer("player" + GameData.player_data.Data.Player_id);
-            CameraController.Instance.Mainplayer = m_player;
-            Game.instance.mainpalyer = m_player;
-            Game.instance.playcontrol = m_player.GetComponent<PlayerController>();
+            GameObject player = CreatePlayer("player" + GameData.player_data.Data.Player_id);
+            CameraController.Instance.Mainplayer = player;
+            Game.instance.mainpalyer = player;
+            Game.instance.playcontrol = player.GetComponent<PlayerController>();
             // Any other level type keeps the EnemyCount of 0 set by Clear.
             switch (levelType)
             {
@@ -100,7 +100,7 @@ namespace Battle
 
         public GameObject CreatePlayer(string perfabname)
         {
-            var obj = GameObject.Instantiate(GameLogin.Instance.GetResLoad<GameObject>("Prefabs/" + perfabname), playerborn.position, Quaternion.identity, playerborn) as GameObject;
+            var obj = GameObject.Instantiate(GameLogin.Instance.GetResLoad<GameObject>("Prefabs/" + perfabname), playerborn.position, Quaternion.identity, playerborn);
             obj.name = Gameconfig.Instance.mainplayername;
             PlayerController player = obj.GetComponent<PlayerController>();
             if (player == null)
@@ -138,7 +138,7 @@ namespace Battle
             // RolePefabs.playerModel.
             string mname = RandomListClass.GetRandomChilds<string>(Gameconfig.Instance.playerperfabname, 1)[0];
             int i = System.Array.IndexOf(Gameconfig.Instance.playerperfabname, mname);
-            GameObject newobj = GameObject.Instantiate(Game.instance.RolePefabs.playerModel[i], new Vector3(x, .2f, z), Quaternion.identity, enemyborn) as GameObject;
+            GameObject newobj = GameObject.Instantiate(Game.instance.RolePefabs.playerModel[i], new Vector3(x, .2f, z), Quaternion.identity, enemyborn);
             newobj.name = Gameconfig.Instance.enemytag + index;
             Enemy enemy = newobj.GetComponent<Enemy>();
             if (enemy == null)

@@ -80,13 +80,13 @@ namespace Battle
                 }
                 // The spawned object may already carry a Res, so that one is reused instead of
                 // adding a second.
-                Res tp = item.GetComponent<Res>();
-                if (tp == null)
+                Res res = item.GetComponent<Res>();
+                if (res == null)
                 {
-                    tp = item.AddComponent<Res>();
+                    res = item.AddComponent<Res>();
                 }
-                tp.Init(ResType.skill, index);
-                Skill_list.Add(tp);
+                res.Init(ResType.skill, index);
+                Skill_list.Add(res);
                 yield return null;
             }
         }

@@ -93,14 +93,14 @@ namespace Battle
             for (int i = 0; i < count; i++)
             {
                 Vector3 endpoint = CBattle.Instance.RandomPointInBox();
-                Soldier emeny = CreateSoliderMeth(endpoint).GetComponent<Soldier>();
+                Soldier soldier = CreateSoliderMeth(endpoint).GetComponent<Soldier>();
                 // Moves the soldier until it stands on a walkable spot, with the agent off during
                 // the move.
-                while (!emeny.checkWalkable())
+                while (!soldier.checkWalkable())
                 {
-                    emeny.Agent.enabled = false;
-                    emeny.transform.position = CBattle.Instance.RandomPointInBox();
-                    emeny.Agent.enabled = true;
+                    soldier.Agent.enabled = false;
+                    soldier.transform.position = CBattle.Instance.RandomPointInBox();
+                    soldier.Agent.enabled = true;
                 }
                 yield return null;
             }
@@ -110,20 +110,20 @@ namespace Battle
             // The total goes up for every soldier created, and PickRes lowers it only for a res
             // still in ResState.None.
             TotalCount++;
-            int i = GetObjectId();
+            int objectId = GetObjectId();
             // soliderids are 1-based, hence index - 1 into role_soldier_data.
             int index = Gameconfig.Instance.soliderids[Random.Range(0, Gameconfig.Instance.soliderids.Count)];
-            RoleSoldierList _data = GameData.role_soldier_data.Data[index - 1];
+            RoleSoldierList data = GameData.role_soldier_data.Data[index - 1];
 
             // The prefab name is the soldier id followed by its quality.
-            GameObject newobj = Game.instance.spawnsolider(index + _data.Quality, pos, Parent);
-            newobj.name = Gameconfig.Instance.solidertag + i + "_" + index + _data.Type;
+            GameObject newobj = Game.instance.spawnsolider(index + data.Quality, pos, Parent);
+            newobj.name = Gameconfig.Instance.solidertag + objectId + "_" + index + data.Type;
             // A "pick" layer must be defined in the project.
             newobj.layer = LayerMask.NameToLayer("pick");
-            Soldier emeny = newobj.GetComponent<Soldier>();
-            if (emeny == null)
+            Soldier soldier = newobj.GetComponent<Soldier>();
+            if (soldier == null)
             {
-                emeny = newobj.AddComponent<Soldier>();
+                soldier = newobj.AddComponent<Soldier>();
             }
             Res res = newobj.GetComponent<Res>();
             if (res == null)
@@ -131,8 +131,8 @@ namespace Battle
                 res = newobj.AddComponent<Res>();
             }
             res.Init(ResType.Soldier, index);
-            emeny.SelfData(_data);
-            emeny.Init(index, -1, "gray");
+            soldier.SelfData(data);
+            soldier.Init(index, -1, "gray");
             Soldier_list.Add(res);
             return newobj;
         }
