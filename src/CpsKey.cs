@@ -296,8 +296,7 @@ public class CpsSdkModel
 
     private void errorRequest(string type, string message)
     {
-        // This local url shadows the field of the same name for the rest of the method.
-        var url = this.url + "OpenApi/log";
+        var requestUrl = this.url + "OpenApi/log";
         // The level is fixed at 3, the error value on the scale in the trailing comment.
         string level = "3";//0Verbose日志2Information信息3报错4Warning告警6fatal致命
         var deviceId = UnityEngine.SystemInfo.deviceUniqueIdentifier;
@@ -323,7 +322,7 @@ public class CpsSdkModel
         paramars["sign"] = sign;
         // The body is the JSON of the whole dictionary. The callback only logs the response and
         // ignores the success flag.
-        MyUnityWebRequest.Instance.PostData(url, JsonConvert.SerializeObject(paramars), (bool result, string res) =>
+        MyUnityWebRequest.Instance.PostData(requestUrl, JsonConvert.SerializeObject(paramars), (bool result, string res) =>
         {
             UnityEngine.Debug.Log("###运行日志上报结果：" + res);
         });
@@ -337,7 +336,7 @@ public class CpsSdkModel
     public void EventRequest(string key, string value)
     {
         // Signed the same way as errorRequest, but without level, tag or channel.
-        var url = this.url + "OpenApi/event";
+        var requestUrl = this.url + "OpenApi/event";
         var ts = GetTime().ToString();
         var deviceId = UnityEngine.SystemInfo.deviceUniqueIdentifier;
         Dictionary<string, string> paramars = new Dictionary<string, string>();
@@ -352,9 +351,9 @@ public class CpsSdkModel
         var sign = MyMD5.GenerateMD5(md5Str);
         UnityEngine.Debug.Log("###埋点Sign：" + sign);
         paramars["sign"] = sign;
-        UnityEngine.Debug.Log("###埋点请求url：" + url);
+        UnityEngine.Debug.Log("###埋点请求url：" + requestUrl);
         UnityEngine.Debug.Log("###埋点参数：" + JsonConvert.SerializeObject(paramars));
-        MyUnityWebRequest.Instance.PostData(url, JsonConvert.SerializeObject(paramars), (bool result, string res) =>
+        MyUnityWebRequest.Instance.PostData(requestUrl, JsonConvert.SerializeObject(paramars), (bool result, string res) =>
         {
             UnityEngine.Debug.Log("###埋点上报结果：" + res);
         });
@@ -378,15 +377,15 @@ public class CpsSdkModel
     private string dataSort(Dictionary<string, string> data)
     {
         var str = "";
-        var newList = new List<string>(data.Keys);
+        var keys = new List<string>(data.Keys);
         // The default string comparer is culture-sensitive, not ordinal, so the server has to
         // order the keys the same way for the sign to match.
-        newList.Sort();
-        for (var i = 0; i < newList.Count; i++)
+        keys.Sort();
+        for (var i = 0; i < keys.Count; i++)
         {
             // Logs every key and value, message text included, before signing.
-            UnityEngine.Debug.Log("埋点排序拼接：" + i + "  " + newList[i] + "  " + data[newList[i]]);
-            str = str + data[newList[i]];
+            UnityEngine.Debug.Log("埋点排序拼接：" + i + "  " + keys[i] + "  " + data[keys[i]]);
+            str = str + data[keys[i]];
         }
         return str;
     }

@@ -12,13 +12,13 @@ public class MyMD5
 	/// <returns></returns>
 	public static string GenerateMD5(string txt)
 	{
-		using (MD5 mi = MD5.Create())
+		using (MD5 md5 = MD5.Create())
 		{
 			// Encoding.Default decides the bytes for non-ASCII text, so the server must hash with
 			// the same encoding to reproduce the sign.
 			byte[] buffer = Encoding.Default.GetBytes(txt);
 			//开始加密
-			byte[] newBuffer = mi.ComputeHash(buffer);
+			byte[] newBuffer = md5.ComputeHash(buffer);
 			StringBuilder sb = new StringBuilder();
 			for (int i = 0; i < newBuffer.Length; i++)
 			{
@@ -35,11 +35,11 @@ public class MyMD5
 	/// <returns></returns>
 	public static string GenerateMD5(Stream inputStream)
 	{
-		using (MD5 mi = MD5.Create())
+		using (MD5 md5 = MD5.Create())
 		{
 			// Hashes from the stream's current position to its end. The stream is neither rewound
 			// nor closed here.
-			byte[] newBuffer = mi.ComputeHash(inputStream);
+			byte[] newBuffer = md5.ComputeHash(inputStream);
 			StringBuilder sb = new StringBuilder();
 			for (int i = 0; i < newBuffer.Length; i++)
 			{

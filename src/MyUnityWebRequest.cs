@@ -17,9 +17,9 @@ public class MyUnityWebRequest : MonoBehaviour {
             // destroyed, the next access creates a new one.
             if (instance == null)
             {
-                GameObject gameObject = new GameObject("MyUnityWebRequest");
+                GameObject host = new GameObject("MyUnityWebRequest");
                  
-                instance = gameObject.AddComponent<MyUnityWebRequest>();   
+                instance = host.AddComponent<MyUnityWebRequest>();   
             }
             return instance;
         }
@@ -280,15 +280,15 @@ public class MyUnityWebRequest : MonoBehaviour {
         www.downloadHandler = handler;
         //Send the request and wait for a response
         yield return www.SendWebRequest();
-        AssetBundle tex = null;
+        AssetBundle bundle = null;
         // As with textures, a failed fetch hands null to the callback rather than skipping it.
         if (!(www.isNetworkError || www.isHttpError))
         {
-            tex = handler.assetBundle;
+            bundle = handler.assetBundle;
         }
 
         if (actionResult != null)
-            actionResult(tex);
+            actionResult(bundle);
 
     }
     #endregion
@@ -372,46 +372,45 @@ public class MyUnityWebRequest : MonoBehaviour {
     /// Post请求方法
     /// </summary>
     /// <param name="serverURL"></param>
-    /// <param name="dictionaryData">post数据集合</param>
-    public void PostData(string serverURL, string dictionaryData, System.Action<bool, string> callback = null)
+    /// <param name="jsonData">post数据集合</param>
+    public void PostData(string serverURL, string jsonData, System.Action<bool, string> callback = null)
     {
-        StartCoroutine(_PostData(serverURL, dictionaryData, callback));
+        StartCoroutine(_PostData(serverURL, jsonData, callback));
     }
 
     /// <summary>
     /// POST请求 真正的请求方法放入协程
     /// </summary>
-    /// <param name="_url"></param>
+    /// <param name="url"></param>
     /// <param name="jsondata"></param>
     /// <param name="callback"></param>
     /// <returns></returns>
-    public IEnumerator _PostData(string _url, string jsondata,System.Action<bool, string> callback = null)
+    public IEnumerator _PostData(string url, string jsondata,System.Action<bool, string> callback = null)
     {
-        string hostPath = _url;
         // The JSON string is sent as UTF-8 bytes, which matches the charset declared in the
         // Content-Type header below.
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(jsondata);
         //Post请求需要使用UploadHandlerRaw传递参数
-        using var _request = new UnityWebRequest(hostPath, "POST");
-        _request.uploadHandler = new UploadHandlerRaw(bytes);
+        using var request = new UnityWebRequest(url, "POST");
+        request.uploadHandler = new UploadHandlerRaw(bytes);
         // A buffer download handler is attached explicitly because a request built with the
         // constructor would otherwise have no body to read in the callback.
-        _request.downloadHandler = new DownloadHandlerBuffer();
-        _request.SetRequestHeader("Content-Type", "application/json;charset=utf-8");
+        request.downloadHandler = new DownloadHandlerBuffer();
+        request.SetRequestHeader("Content-Type", "application/json;charset=utf-8");
         //讲请求发送,等待
-        yield return _request.SendWebRequest();
-        if (_request.isHttpError || _request.isNetworkError)
+        yield return request.SendWebRequest();
+        if (request.isHttpError || request.isNetworkError)
         {
-            Debug.LogError("请求失败: " + _request.error);
+            Debug.LogError("请求失败: " + request.error);
             // On failure the callback still gets the response body text rather than null, so a
             // caller can read any error payload the server returned. This differs from myGet and
             // myPost, which pass null on failure.
-            callback?.Invoke(false, _request.downloadHandler.text);
+            callback?.Invoke(false, request.downloadHandler.text);
         }
         else
         {
-            Debug.Log("请求成功:"+_request.downloadHandler.text);
-            callback?.Invoke(true, _request.downloadHandler.text);
+            Debug.Log("请求成功:"+request.downloadHandler.text);
+            callback?.Invoke(true, request.downloadHandler.text);
         }
     }
     #endregion

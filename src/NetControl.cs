@@ -49,10 +49,10 @@ public class NetControl
 
     void AppLogin()
     {
-        string Game = NetModel.Instance.Game;
+        string game = NetModel.Instance.Game;
         // The key includes Game, so each Game value keeps a separate cached login. A missing or
         // empty string falls through to device login.
-        string loginData = PlayerPrefs.GetString("loginData" + Game);
+        string loginData = PlayerPrefs.GetString("loginData" + game);
         if (loginData == null || loginData == "")
         {
             AppgetDevice();
@@ -168,7 +168,7 @@ public class NetControl
     /// logs.
     /// </summary>
     int user_count;
-    void GetUserInfo(bool myBool = false)
+    void GetUserInfo(bool isStartup = false)
     {
         if (user_count > 5)
         {
@@ -189,7 +189,7 @@ public class NetControl
 
         // The GET path is the startup path that starts the loaders; the other path posts and
         // stores the reply.
-        if (myBool)
+        if (isStartup)
         {
             MyUnityWebRequest.Instance.myGet(url, requestHeader, (bool isOver, string data) =>
             {

@@ -106,21 +106,16 @@ public class NetModel
     {
         get
         {
-            string key = Game;
-
-
-            string value = PlayerPrefs.GetString("loginData" + key);
+            string value = PlayerPrefs.GetString("loginData" + Game);
             if (string.IsNullOrEmpty(value)) return null;
 
-            JObject jo = JObject.Parse(value);
-            return jo.ToString();
+            return JObject.Parse(value).ToString();
         }
         set
         {
-            string key = Game;
             // Stored as given; nothing is checked on write, so the JSON check only happens in the
             // getter.
-            PlayerPrefs.SetString("loginData" + key, value);
+            PlayerPrefs.SetString("loginData" + Game, value);
         }
     }
     public bool IsNet
