@@ -19,6 +19,6 @@ public class PopWinManager
     //弹出获得红包窗口; the panel unboxes data[0] as a float
     public void AddPop(string panelName, float money)
     {
-        UIManager._instance.Show(panelName, new object[] { (float)money });
+        UIManager._instance.Show(panelName, new object[] { money });
     }
 }

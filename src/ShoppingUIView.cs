@@ -85,9 +85,9 @@ public class ShoppingUIView : UIBase
         // left. A past end time gives 0, which means the chest is available.
         if (PlayerPrefs.HasKey("crystal_time"))
         {
-            int otherTime = PlayerPrefs.GetInt("crystal_time");
+            int endTime = PlayerPrefs.GetInt("crystal_time");
             long curTime = Util.getTimeS();
-            long cha = otherTime - curTime;
+            long cha = endTime - curTime;
             if (cha > 0)
             {
                 ShoppingModel.Instance.Crystal_time = (int)cha;
@@ -311,7 +311,7 @@ public class ShoppingUIView : UIBase
         {
             ShoppingModel.Instance.Crystal_time--;
             // Shown as formatted time, because the crystal cooldown lasts up to 86400 seconds.
-            Crystal_mask.transform.Find("time_txt").GetComponent<Text>().text = Util.formatTime((int)ShoppingModel.Instance.Crystal_time);
+            Crystal_mask.transform.Find("time_txt").GetComponent<Text>().text = Util.formatTime(ShoppingModel.Instance.Crystal_time);
             Invoke("CrystalTimeDown", 1);
         }
     }
@@ -355,8 +355,7 @@ public class ShoppingUIView : UIBase
                     AdControl.Instance.saveAppStaticCum("7012");
                     awardnum = buycoin_list[1];
                     ManagerController.changeCoin(awardnum);
-                    // Deducts the same 60 as COIN2_COUNT. Keep the two in step.
-                    ManagerController.changeDiamon(-60);
+                    ManagerController.changeDiamon(-COIN2_COUNT);
                     UIManager._instance.ShowTips("恭喜获得" + awardnum + "金币");
                     FreeCoin();
 
@@ -372,8 +371,7 @@ public class ShoppingUIView : UIBase
                 awardnum = buycoin_list[2];
                 ManagerController.changeCoin(awardnum);
                 UIManager._instance.ShowTips("恭喜获得" + awardnum + "金币");
-                // Deducts the same 100 as COIN3_COUNT.
-                ManagerController.changeDiamon( -100);
+                ManagerController.changeDiamon( -COIN3_COUNT);
                 FreeCoin();
                 break;
         }
@@ -391,7 +389,7 @@ public class ShoppingUIView : UIBase
                     // Strictly greater than 66, so exactly 66 diamonds is not enough.
                     if (GameData.player_data.Data.Diamonds > WOOD_COUNT)
                     {
-                        ManagerController.changeDiamon(-66);
+                        ManagerController.changeDiamon(-WOOD_COUNT);
                         UIManager._instance.Show(UIModel.WinOpenBox, new object[] { onclickobject.name }, true);
                     }
                     else
@@ -426,8 +424,8 @@ public class ShoppingUIView : UIBase
                             // time in seconds has to fit in int.
                             ShoppingModel.Instance.Crystal_time = 1 * (3600 * 24);
                             long curTime = Util.getTimeS();
-                            int otherTime = (int) (curTime + ShoppingModel.Instance.Crystal_time);
-                            PlayerPrefs.SetInt("crystal_time", otherTime);
+                            int endTime = (int) (curTime + ShoppingModel.Instance.Crystal_time);
+                            PlayerPrefs.SetInt("crystal_time", endTime);
                             FreeDraw();
                             CrystalTimeDown();
                             AdControl.Instance.saveAppStaticCum("7009");

@@ -49,7 +49,7 @@ public class SoldierUIView : UIBase
 
         role_name.GetComponent<Text>().text =  GameData.player_data.Data.Name;
         // Role_fighting is indexed by quality, so it needs an entry for every quality value.
-        role_fight.GetComponent<Text>().text = "<color=#FFFFFF>大哥战力 </color><color=#FFFB60>" + roleList.Role_fighting[(int)roleList.Quality] + "</color>";
+        role_fight.GetComponent<Text>().text = "<color=#FFFFFF>大哥战力 </color><color=#FFFB60>" + roleList.Role_fighting[roleList.Quality] + "</color>";
 
     }
 
