@@ -39,8 +39,8 @@ public class DevelopmentUIView : UIBase
     public GameObject strengthBtn;
     public UnityArmatureComponent upFillMask;
     public UnityArmatureComponent strengthFillMask;
-    Button upBtn__;
-    Button strengthBtn__;
+    Button upButton;
+    Button strengthButton;
     public Button unlockBtn;
     public Sprite[] quick_img_arr;
     RoleList roleList;
@@ -63,8 +63,8 @@ public class DevelopmentUIView : UIBase
 
     private void Start()
     {
-        upBtn__ = upBtn.GetComponent<Button>();
-        strengthBtn__ = strengthBtn.GetComponent<Button>();
+        upButton = upBtn.GetComponent<Button>();
+        strengthButton = strengthBtn.GetComponent<Button>();
         ManagerController.CoinChange += OnCoinChanged;
         // Opens on the first role so the panel has data before any scroll event.
         Show(new object[] { GameData.role_data.Data[0] }, false);
@@ -254,7 +254,7 @@ public class DevelopmentUIView : UIBase
             AdControl.Instance.saveAppStaticCum((10000+((roleList.Id-1)*6+1)).ToString());
             // Coins are deducted before the grade rises; the coin change event also redraws the
             // view.
-            ManagerController.changeCoin(up_coin*(-1));
+            ManagerController.changeCoin(-up_coin);
             roleList.Grade++;
             ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 2);
             setUpCoin(roleList.Grade);
@@ -302,7 +302,7 @@ public class DevelopmentUIView : UIBase
             // On the coin path the action is logged before the deduction; the ad path logs after
             // the level rises.
             ManagerController.AddRoleUpAction(roleList.Config_id + "", 1, 4);
-            ManagerController.changeCoin(strength_coin*(-1));
+            ManagerController.changeCoin(-strength_coin);
             roleList.Strength_lv++;
             setStrengUpCoin(roleList.Strength_lv);
             InitView();
@@ -367,7 +367,7 @@ public class DevelopmentUIView : UIBase
             up_coin = -1;
             upCoinBox.SetActive(true);
             upAdBox.SetActive(false);
-            Tools.ToolMono.SetBtnInteractable(upBtn__, false);
+            Tools.ToolMono.SetBtnInteractable(upButton, false);
             return;
         }
         // Example: grade 3 uses Upgrade_num[2].
@@ -377,11 +377,11 @@ public class DevelopmentUIView : UIBase
         upAdBox.SetActive(up_coin == 0);
         if (up_coin == 0)
         {
-            Tools.ToolMono.SetBtnInteractable(upBtn__, true);
+            Tools.ToolMono.SetBtnInteractable(upButton, true);
         }
         else
         {
-            Tools.ToolMono.SetBtnInteractable(upBtn__, GameData.player_data.Data.Coin >= up_coin);
+            Tools.ToolMono.SetBtnInteractable(upButton, GameData.player_data.Data.Coin >= up_coin);
         }
     }
 
@@ -397,7 +397,7 @@ public class DevelopmentUIView : UIBase
             strength_coin = -1;
             strengthBtn.transform.Find("coinBox").gameObject.SetActive(true);
             strengthBtn.transform.Find("adBox").gameObject.SetActive(false);
-            Tools.ToolMono.SetBtnInteractable(strengthBtn__, false);
+            Tools.ToolMono.SetBtnInteractable(strengthButton, false);
             return;
         }
         // Example: lv 3 reads Upgrade_num[4].
@@ -409,13 +409,13 @@ public class DevelopmentUIView : UIBase
             strength_coin = 0;
             strengthBtn.transform.Find("coinBox").gameObject.SetActive(false);
             strengthBtn.transform.Find("adBox").gameObject.SetActive(true);
-            Tools.ToolMono.SetBtnInteractable(strengthBtn__, true);
+            Tools.ToolMono.SetBtnInteractable(strengthButton, true);
         }
         else 
         {
             strengthBtn.transform.Find("coinBox").gameObject.SetActive(true);
             strengthBtn.transform.Find("adBox").gameObject.SetActive(false);
-            Tools.ToolMono.SetBtnInteractable(strengthBtn__, GameData.player_data.Data.Coin >= strength_coin);
+            Tools.ToolMono.SetBtnInteractable(strengthButton, GameData.player_data.Data.Coin >= strength_coin);
         }
     }
 

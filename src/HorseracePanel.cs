@@ -73,15 +73,15 @@ public class HorseracePanel : UIBase
     {
         // Any posidx other than 2 uses the first queue and flag. A new coroutine starts only when
         // that banner is idle; a running one picks up newly queued messages.
-        Queue<string> tmpque = m_MsgQueue;
-        bool tmpisScroll = isScrolling;
+        Queue<string> queue = m_MsgQueue;
+        bool busy = isScrolling;
         if (posidx == 2)
         {
-            tmpque = m_MsgQueue2;
-            tmpisScroll = isScrolling2;
+            queue = m_MsgQueue2;
+            busy = isScrolling2;
         }
-        tmpque.Enqueue(msg);
-        if (tmpisScroll)
+        queue.Enqueue(msg);
+        if (busy)
         {
             return;
         }
@@ -100,25 +100,25 @@ public class HorseracePanel : UIBase
         // edge.
         float rW = this.horse1.GetComponent<RectTransform>().sizeDelta.x;
         float beginX = rW / 2;
-        Text mText=m_TxtMsg;
-        Queue<string> mquene = m_MsgQueue;
+        Text label=m_TxtMsg;
+        Queue<string> queue = m_MsgQueue;
         if (posidx != 1)
         {
-            mquene=m_MsgQueue2;
-            mText = m_TxtMsg2;
+            queue=m_MsgQueue2;
+            label = m_TxtMsg2;
         }
 
-        while (mquene.Count > 0)
+        while (queue.Count > 0)
         {
             //持续时间
             float duration = 6;
             //轮数
             int loop = 1;
 
-            string str = mquene.Dequeue();
-            mText.text = str;
-            float textW = mText.preferredWidth;
-            Vector3 pos = mText.rectTransform.localPosition;
+            string str = queue.Dequeue();
+            label.text = str;
+            float textW = label.preferredWidth;
+            Vector3 pos = label.rectTransform.localPosition;
             // End position is -(width - textWidth). Example: width 600 and text 200 start at x =
             // 300 and end at x = -400 over 6s.
             float distance = beginX * 2 - textW;
@@ -135,8 +135,8 @@ public class HorseracePanel : UIBase
             while (loop > 0)
             {
                 //设置位置
-                mText.rectTransform.localPosition = new Vector3(beginX, pos.y, pos.z);
-                mText.rectTransform.DOLocalMoveX(-distance, duration).SetEase(Ease.Linear);
+                label.rectTransform.localPosition = new Vector3(beginX, pos.y, pos.z);
+                label.rectTransform.DOLocalMoveX(-distance, duration).SetEase(Ease.Linear);
                 // The wait equals the tween duration, so the next message starts when this one
                 // ends.
                 yield return new WaitForSeconds(duration);

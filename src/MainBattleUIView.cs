@@ -149,16 +149,16 @@ public class MainBattleUIView : UIBase
 	}
 	public void changeGrad(int addCount = 0)
 	{
-		int Star = GameData.player_data.Data.Star;
-		GradingDefine grad = Managers.GradingManager.Instance.GetGradingDefine(Star);
-		GradIcon.overrideSprite = Managers.GradingManager.Instance.GetGradingIcon(Star);
+		int star = GameData.player_data.Data.Star;
+		GradingDefine grad = Managers.GradingManager.Instance.GetGradingDefine(star);
+		GradIcon.overrideSprite = Managers.GradingManager.Instance.GetGradingIcon(star);
 		// SetNativeSize only resizes the rect to the sprite, so this scale still applies on top of
 		// it.
 		GradIcon.transform.localScale = new Vector3(0.56f, 0.56f, 0);
 		GradIcon.SetNativeSize();
 		GradName.text = grad.Name;
-		GradName.color = Managers.GradingManager.Instance.GetTextColor(Star);
-		GradStart.text = Star.ToString();
+		GradName.color = Managers.GradingManager.Instance.GetTextColor(star);
+		GradStart.text = star.ToString();
 	}
 
 	public void StartBtnClick(int levelType)

@@ -56,17 +56,17 @@ public class MainUIManager : MonoBehaviour
         UIManager._instance.Show(UIModel.MainGameUI, null, false);
         UIManager._instance.topUI.SetActive(true);
         SetModelType(1);
-        RenderTexture Texture;
+        RenderTexture texture;
         // Render textures must exist before refreshPanel below. UpdateAndShow assigns each
         // camera's targetTexture to the RawImages, and an earlier call would assign null.
         for (int i = 0; i < cam.Length; i++)
         {
-            Texture = new RenderTexture(512, 512, 16);
-            cam[i].targetTexture = Texture;
+            texture = new RenderTexture(512, 512, 16);
+            cam[i].targetTexture = texture;
 
         }
-        Texture = new RenderTexture(512, 512, 16);
-        shibei.targetTexture = Texture;
+        texture = new RenderTexture(512, 512, 16);
+        shibei.targetTexture = texture;
 
         UIManager._instance.getpanel<MainGameUI>(UIModel.MainGameUI).refreshPanel();
     }

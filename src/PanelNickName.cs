@@ -5,7 +5,7 @@ public class PanelNickName : UIBase
 {
     public InputField input_filed;
     public Text err_msg;
-    string[] name_arr_1 = new string[] {
+    string[] random_names = new string[] {
         "請叫莪男神經",
         "打死不洗內褲",
         "狱霸不能",
@@ -57,8 +57,8 @@ public class PanelNickName : UIBase
     public void RandomClick()
     {
         // The upper bound is excluded for ints, so every index is valid.
-        int index = Random.Range(0, name_arr_1.Length);
-        string name = name_arr_1[index];
+        int index = Random.Range(0, random_names.Length);
+        string name = random_names[index];
         input_filed.text = name;
         err_msg.gameObject.SetActive(false);
     }

@@ -193,12 +193,12 @@ public class RMBView : UIBase
         // Amounts under 100 look up their sign-in and level targets in
         // TixianManager.tixian_config, keyed by the amount itself.
         if(need_money<100){
-             tixianStruct tttt =TixianManager.Instance.tixian_config[need_money];
-            if (InitLevelBox(tttt.count))
+             tixianStruct config =TixianManager.Instance.tixian_config[need_money];
+            if (InitLevelBox(config.count))
             {
 
                
-                InitSignBox(tttt.sign_day);
+                InitSignBox(config.sign_day);
 
             }
         }
@@ -210,8 +210,8 @@ public class RMBView : UIBase
         if (tixian_arr[0] == 100)
         {
             
-            tixianStruct ttttt =TixianManager.Instance.tixian_config[need_money];
-             InitLevelBox(ttttt.count);
+            tixianStruct config =TixianManager.Instance.tixian_config[need_money];
+             InitLevelBox(config.count);
 
         }
 
@@ -219,17 +219,17 @@ public class RMBView : UIBase
     //初始化签到显示
     private bool InitSignBox(int target_day)
     {
-        // Needs a tixiansign entry for the chosen amount, because an empty lookup makes dayss[0]
+        // Needs a tixiansign entry for the chosen amount, because an empty lookup makes sign_info[0]
         // throw. With 2 of 5 days signed, the label reads 2/5 and the slider shows 0.4.
         sign_content.SetActive(true);
         tj_sign_lab.text = "签到" + target_day + "次可提现";
-        List<int> dayss = getTargetDaySignDay();
-        tj_sign_prog_lab.text = dayss[0] + "/" + target_day;
-        tj_sign_prog.value = dayss[0] * 1f / target_day;
+        List<int> sign_info = getTargetDaySignDay();
+        tj_sign_prog_lab.text = sign_info[0] + "/" + target_day;
+        tj_sign_prog.value = sign_info[0] * 1f / target_day;
         // Signing is allowed only while the stored Status is 0; SignCallBack raises Status after a
         // successful sign-in.
-        tj_sign_btn.interactable = dayss[1] == 0 ? true : false;
-        if (dayss[0] < target_day)
+        tj_sign_btn.interactable = sign_info[1] == 0 ? true : false;
+        if (sign_info[0] < target_day)
         {
             prom_str = "连续签到" + target_day + "天可提现";
         }
@@ -237,8 +237,7 @@ public class RMBView : UIBase
         {
             prom_str = null;
         }
-        bool result = dayss[0] >= target_day;
-        return result;
+        return sign_info[0] >= target_day;
     }
     //找到对应的签到信息
     private List<int> getTargetDaySignDay()

@@ -29,7 +29,7 @@ public class ResultUIView : UIBase
     object[] panel_date;
     public Sprite[] icon;
     private int resultcoin;
-    private bool status;
+    private bool is_win;
     /// <summary>
     /// data[0] is a bool win flag, data[1] an int coin reward and data[2] the rank. The casts
     /// unbox, so data[1] must be a boxed int. Coins are credited right here, before any button is
@@ -40,17 +40,17 @@ public class ResultUIView : UIBase
         base.Show(data, needblack);
         panel_date = data;
         fail_lab.gameObject.SetActive(false);
-        status = (bool)data[0];
+        is_win = (bool)data[0];
         if (GuideController.Instance.IsShowBanner)
         {
             AdControl.Instance.showBanner();
         }
         // During the guide neither the win text nor the loss text shows.
-        failText.SetActive(status == false && !GuideModel.Instance.Is_guild);
-        successText.SetActive(status == true && !GuideModel.Instance.Is_guild);
+        failText.SetActive(is_win == false && !GuideModel.Instance.Is_guild);
+        successText.SetActive(is_win == true && !GuideModel.Instance.Is_guild);
         rank_lab.text = "第" + data[2].ToString() + "名";
 
-        if (status)
+        if (is_win)
         {
             ManagerController.saveTask("winer");
             fail_lab.gameObject.SetActive(false);
@@ -98,7 +98,7 @@ public class ResultUIView : UIBase
                 AdControl.Instance.saveAppStaticCum((3001 + Game.instance.Mainplayerkillcount).ToString());
             }
            
-            if (status)
+            if (is_win)
             {
                 AdControl.Instance.saveAppStaticCum("3011");
             }
@@ -117,7 +117,7 @@ public class ResultUIView : UIBase
                 {
                     AdControl.Instance.saveAppStaticCum((4005 + Game.instance.Mainplayerkillcount).ToString());
                 }
-                if (status)
+                if (is_win)
                 {
                     AdControl.Instance.saveAppStaticCum("4003");
                 }
@@ -134,7 +134,7 @@ public class ResultUIView : UIBase
     /// </summary>
     public void DoubleCoin()
     {
-        if (!status)
+        if (!is_win)
         {
             AdControl.Instance.saveAppStaticCum("5002");
         }
@@ -170,7 +170,7 @@ public class ResultUIView : UIBase
     /// </summary>
     public void continue_btnOnClick()
     {
-        if (!status)
+        if (!is_win)
         {
             AdControl.Instance.saveAppStaticCum("5001");
         }
@@ -184,7 +184,7 @@ public class ResultUIView : UIBase
 
     public void onCloseBtnClick()
     {
-        if (!status)
+        if (!is_win)
         {
             AdControl.Instance.saveAppStaticCum("5003");
         }

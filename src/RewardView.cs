@@ -38,7 +38,6 @@ public class RewardView : UIBase
     private void InitRewardBox(){
         foreach (Transform child in rewardContent.transform) Destroy(child.gameObject);
         List<RewardList> list = GameData.reward_data.Data;
-        int count = list.Count;
         // Runs from the last entry down to index 0, so children are added highest tier first; each
         // stage header is added right after the item at index 0, 10, 20 and so on. With 30
         // entries, headers follow items 20, 10 and 0.
@@ -50,10 +49,10 @@ public class RewardView : UIBase
             if(i%10 == 0){
                 // Only groups 0 to 2 get a label; a header for index 30 or higher keeps the
                 // prefab's own text.
-                int state = i/10;
+                int stage = i/10;
                 GameObject stageDes = GameObject.Instantiate(StageDesItem,this.rewardContent.transform);
                 stageDes.SetActive(true);
-                switch (state)
+                switch (stage)
                 {
                     case 0:
                         stageDes.transform.Find("Text").GetComponent<Text>().text = "青铜段位奖励";

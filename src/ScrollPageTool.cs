@@ -40,8 +40,8 @@ public class ScrollPageTool : MonoBehaviour
         }
         page_count = list.Count;
         int content_count = content.childCount;
-        int upgrade_count = list.Count;
-        int max_count = upgrade_count > content_count ? upgrade_count : content_count;
+        int role_count = list.Count;
+        int max_count = role_count > content_count ? role_count : content_count;
         for (int i = 0; i < max_count; i++)
         {
             if (i >= content_count)
@@ -53,7 +53,7 @@ public class ScrollPageTool : MonoBehaviour
                 go.transform.Find("RoleItem/Role").GetComponent<RawImage>().texture = MainUIManager.Instance.getRenderTexbyid(i);
 
             }
-            else if (i >= upgrade_count)
+            else if (i >= role_count)
             {
                 content.GetChild(i).gameObject.SetActive(false);
             }

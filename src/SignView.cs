@@ -43,7 +43,7 @@ public class SignView : UIBase
     {
         // Days before the server's current day are masked. The entry matching today sets
         // this_index and sign_status for SignClick.
-        int dayIndex = GameData.sign_data.Day;//服务器记录第几天
+        int serverDay = GameData.sign_data.Day;//服务器记录第几天
         btn_ad_box.SetActive(false);
         btn_sign_box.SetActive(true);
       
@@ -83,11 +83,11 @@ public class SignView : UIBase
                 Debug.Log("数据错误，超出数据之外");
             if(SignMask.activeSelf)
                 SignMask.SetActive(false);
-            if (dayIndex > signday)
+            if (serverDay > signday)
             {
                 SignMask.SetActive(true);
             }
-            else if(dayIndex == signday)//今天
+            else if(serverDay == signday)//今天
             {
                 this_index = i;
                 sign_status = state;//去签到

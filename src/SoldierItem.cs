@@ -28,7 +28,7 @@ public class SoldierItem : MonoBehaviour
 
     [Tooltip("升级按钮")]
     public GameObject upLvBtn;
-    private Button upLvBtn__;
+    private Button upLvButton;
     public Text up_lv_txt;
     public Text up_lv_coin;
     public Image up_lv_icon;
@@ -39,7 +39,7 @@ public class SoldierItem : MonoBehaviour
 
 
     public GameObject unLockBtn;
-    private Button unLockBtn__;
+    private Button unLockButton;
     public Text UnLockTxt;
     private GameObject upLvRed;
     private GameObject unLockRed;
@@ -85,8 +85,8 @@ public class SoldierItem : MonoBehaviour
     public void Init(int index,RoleList role)
     {
         this.index = index;
-        upLvBtn__ = upLvBtn.GetComponent<Button>();
-        unLockBtn__ = unLockBtn.GetComponent<Button>();
+        upLvButton = upLvBtn.GetComponent<Button>();
+        unLockButton = unLockBtn.GetComponent<Button>();
         upLvRed = upLvBtn.transform.Find("Red").gameObject;
         unLockRed = unLockBtn.transform.Find("Red").gameObject;
         role_data = role;
@@ -308,23 +308,23 @@ public class SoldierItem : MonoBehaviour
     /// <summary>
     /// 设置active状态，用于解锁和升级切换状态
     /// </summary>
-    /// <param name="isTrue"></param>
-    private void SetState(bool isTrue){
+    /// <param name="interactable"></param>
+    private void SetState(bool interactable){
 
         Button btn;
         GameObject red;
         // Unlock mode uses the unlock button and its red dot. Every other mode uses the upgrade
         // button.
         if(click_type ==0){
-            btn = unLockBtn__;
+            btn = unLockButton;
             red = unLockRed;
         }else{
-            btn = upLvBtn__;
+            btn = upLvButton;
             red = upLvRed;
         }
 
-        ToolMono.SetBtnInteractable(btn, isTrue);
-        ToolMono.SetObjActive(red, isTrue);
+        ToolMono.SetBtnInteractable(btn, interactable);
+        ToolMono.SetObjActive(red, interactable);
     }
 
     private void playFill(){

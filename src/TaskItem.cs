@@ -57,7 +57,7 @@ public class TaskItem : MonoBehaviour
         slider.value = (float)current / (float)total;
         slider_text.GetComponent<Text>().text = current + "/" + total;//任务进度描述
 
-        bool istask = false;
+        bool can_claim = false;
 
         award_num.SetActive(true);
         award_num.GetComponent<Text>().text = "X" + reward_num;//任务奖励描述
@@ -81,7 +81,7 @@ public class TaskItem : MonoBehaviour
             case 1://完成
                 btn.SetActive(true);
                 btn_txt.text = "领取";
-                istask = true;
+                can_claim = true;
                 btn.GetComponent<Image>().sprite = btn_spr[1];
                 break;
             case 2://已领取
@@ -90,7 +90,7 @@ public class TaskItem : MonoBehaviour
         }
         // 未完成0 点击去完成, 完成1 点击领取, 已领取2
         click_type = task_status;
-        return istask;
+        return can_claim;
     }
 
     public void onTaskItemClick()

@@ -99,7 +99,7 @@ public class TaskView : UIBase
 
     public void TotalGet() {
         AdControl.Instance.saveAppStaticCum("9004");
-        int over_count = 0;
+        int reward_total = 0;
         for (int i = 0; i < over_list.Count; i++)
         {
             GameObject obj = over_list[i];
@@ -108,14 +108,14 @@ public class TaskView : UIBase
                 var taskobj = obj.GetComponent<TaskItem>();
                 if (taskobj.click_type == 1)
                 {
-                    over_count = over_count + taskobj.taskList_Data.Reward_count *2;
+                    reward_total = reward_total + taskobj.taskList_Data.Reward_count *2;
                 }              
             }
         }
 
         // The ad plays only when some finished task can give a doubled reward. Otherwise the
         // player gets a tip.
-        if (over_count > 0)
+        if (reward_total > 0)
         {
             AdControl.Instance.playRewardedVideoAd(1,(bool isover,int adtype) =>
             {

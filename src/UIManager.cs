@@ -103,15 +103,15 @@ public class UIManager : MonoBehaviour
         //如果有，找到并且摆到第一个物体 并执行点击事件
         if (childMap.ContainsKey(typename))
         {
-            UIBase i = childMap[typename].GetComponent<UIBase>();
+            UIBase panel = childMap[typename].GetComponent<UIBase>();
             // A cached panel moves to the last sibling so it draws on top; no new mask is made,
             // and any mask from its first load stays as its child.
-            i.transform.SetAsLastSibling();
-            i.gameObject.SetActive(true);
-            i.Show(data, false);
+            panel.transform.SetAsLastSibling();
+            panel.gameObject.SetActive(true);
+            panel.Show(data, false);
             //将打开的面板放入列表中
             open_pop.Add(childMap[typename].name);
-            return i;
+            return panel;
         }
         //如果没有
         GameObject loadUiPrefabs = GameLogin.Instance.GetResLoad<GameObject>("UI/" + typename);
@@ -130,7 +130,7 @@ public class UIManager : MonoBehaviour
         }
         if (uiPrefabs)
         {
-            UIBase y = uiPrefabs.GetComponent<UIBase>();
+            UIBase panel = uiPrefabs.GetComponent<UIBase>();
             if(first_root.IndexOf(typename)!=-1){
                 uiPrefabs.transform.SetParent(firstRoot.transform, false);
                 uiPrefabs.transform.localPosition = new Vector3(0,0,0);
@@ -145,11 +145,11 @@ public class UIManager : MonoBehaviour
                 uiPrefabs.transform.localPosition = new Vector3(0,0,0);
             }
             // The panel's own Show always gets false, because masking is handled here.
-            y.Show(data, false);
+            panel.Show(data, false);
             // Cached under typename, so later calls reuse this instance; the tips panel is
             // therefore a single reused object.
             childMap[typename] = uiPrefabs;
-            return y;
+            return panel;
         }
         return null;
     }

@@ -33,8 +33,8 @@ public class UItips : UIBase
 
     public int getTextwidth()
     {
-        Font arialFont = uitip.font;
-        arialFont.RequestCharactersInTexture(uitip.text, uitip.fontSize, uitip.fontStyle);
+        Font font = uitip.font;
+        font.RequestCharactersInTexture(uitip.text, uitip.fontSize, uitip.fontStyle);
         CharacterInfo characterInfo = new CharacterInfo();
 
         //拿到文本
@@ -43,7 +43,7 @@ public class UItips : UIBase
         int width = 0;
         foreach (char c in arr)
         {
-            arialFont.GetCharacterInfo(c, out characterInfo, uitip.fontSize);
+            font.GetCharacterInfo(c, out characterInfo, uitip.fontSize);
 
             width += characterInfo.advance;//width值就是最终值
         }
@@ -63,11 +63,11 @@ public class UItips : UIBase
         Sequence sequence = tipCanvasGroup.DOSequence();
         sequence.AppendInterval(0.5f);
 
-        var ty = tipCanvasGroup.transform.DOLocalMoveY(100, time);
-        var tf = tipCanvasGroup.DOFade(0, time);
+        var moveTween = tipCanvasGroup.transform.DOLocalMoveY(100, time);
+        var fadeTween = tipCanvasGroup.DOFade(0, time);
 
-        sequence.Append(ty);
-        sequence.Join(tf);
+        sequence.Append(moveTween);
+        sequence.Join(fadeTween);
 
         sequence.AppendCallback(() =>
         {
@@ -79,7 +79,7 @@ public class UItips : UIBase
     //第二种渐隐方式
     void showtext()
     {
-        var sequence3 = bgRectTrans.gameObject.transform.DOScaleY(0, 0.6f).OnComplete(() => {
+        bgRectTrans.gameObject.transform.DOScaleY(0, 0.6f).OnComplete(() => {
             this.gameObject.SetActive(false);
         });
     }
@@ -94,10 +94,10 @@ public static class GameObjExt
     /// <summary>
     /// Give the sequence a target so DOTween.Kill(target) can find and stop it.
     /// </summary>
-    public static Sequence DOSequence(this UnityEngine.Object seq)
+    public static Sequence DOSequence(this UnityEngine.Object target)
     {
-        var t = DOTween.Sequence();
-        t.target = seq;
-        return t;
+        var sequence = DOTween.Sequence();
+        sequence.target = target;
+        return sequence;
     }
 }

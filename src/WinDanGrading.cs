@@ -62,7 +62,7 @@ public class WinDanGrading : MonoBehaviour
 
     void GetNowLevel() {
 
-        int i = 0;
+        int index = 0;
         int DanGradingDataCount = DanGradingData.Count;
 
         //当DanGradingNowLevel大于最大段位的TotalLevel时，就取最大段位
@@ -79,19 +79,19 @@ public class WinDanGrading : MonoBehaviour
             // expected in ascending TotalLevel. The last index catches anything left.
             if (DanGradingNowLevel <= TotalLevel || j== DanGradingData.Count-1)
             {
-                i = j;//找到段位索引
+                index = j;//找到段位索引
                 break;
             }
            
 
         }
 
-        JsonData DanGradingNowData = DanGradingData[i];
+        JsonData DanGradingNowData = DanGradingData[index];
         Debug.Log("NowLevel" + DanGradingNowLevel);
 
         // Stars within the tier are now minus TotalLevel plus MaxStars. With TotalLevel 6,
         // MaxStars 3 and level 5, that is 2 stars.
-        Debug.Log("当前段位为:" + DanGradingData[i]["Type"]+ (DanGradingNowLevel  - (int)DanGradingNowData["TotalLevel"]+(int)DanGradingNowData["MaxStars"])+"星");
+        Debug.Log("当前段位为:" + DanGradingData[index]["Type"]+ (DanGradingNowLevel  - (int)DanGradingNowData["TotalLevel"]+(int)DanGradingNowData["MaxStars"])+"星");
 
     }
 
@@ -101,7 +101,7 @@ public class WinDanGrading : MonoBehaviour
     JsonData LoadJson(string FileName)
     {
 
-        JsonData data1 = null;
+        JsonData data = null;
         //获取文件
         TextAsset ta = (TextAsset)Resources.Load(FileName);
         // Returns null when the resource is missing. Start indexes the result directly.
@@ -109,9 +109,9 @@ public class WinDanGrading : MonoBehaviour
         else
         {
             //将文本反序列化
-            data1 = JsonMapper.ToObject(ta.text);
+            data = JsonMapper.ToObject(ta.text);
         }
-        return data1;
+        return data;
 
     }
     #endregion

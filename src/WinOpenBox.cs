@@ -62,18 +62,18 @@ public class WinOpenBox : UIBase
         int count = int.Parse(item[1].ToString());
         int id = int.Parse(item[2].ToString());
         //设置物品显示
-        GameObject gameObject = awardBox.transform.GetChild(3 - index).gameObject;
-        gameObject.transform.localPosition = new Vector2(0, -266);
-        initItem(gameObject, type, count, id);
+        GameObject itemObj = awardBox.transform.GetChild(3 - index).gameObject;
+        itemObj.transform.localPosition = new Vector2(0, -266);
+        initItem(itemObj, type, count, id);
         //动画播放
         Sequence sequence = DOTween.Sequence();
         //物品的X坐标
         float x = posx_arr[3 - index];
         // Starts mirrored on X and unflips over 0.45s while flying from (0,-266) up to y 222.
-        gameObject.transform.localScale = new Vector2(-1, 1);
-        gameObject.SetActive(true);
-        sequence.Append(gameObject.transform.DOLocalMove(new Vector2( x, 222), 0.55f));
-        sequence.Insert(0, gameObject.transform.DOScaleX(1, 0.45f)).AppendCallback(() => { });
+        itemObj.transform.localScale = new Vector2(-1, 1);
+        itemObj.SetActive(true);
+        sequence.Append(itemObj.transform.DOLocalMove(new Vector2( x, 222), 0.55f));
+        sequence.Insert(0, itemObj.transform.DOScaleX(1, 0.45f)).AppendCallback(() => { });
         index--;
         Invoke("ShowItem", 0.55f);
 

@@ -33,12 +33,12 @@ public class WinRankView : UIBase
     /// </summary>
     IEnumerator InitList()
     {
-        RankList Taskdatas = GameData.rankData.Data;
+        RankList rankdata = GameData.rankData.Data;
         // my_info is the player's own row, shown separately from the list.
-        MyItem.UpdateUI(Taskdatas.my_info);
-        int taskcount = Taskdatas.list.Count;
+        MyItem.UpdateUI(rankdata.my_info);
+        int rankcount = rankdata.list.Count;
         int childcount = RankContent.transform.childCount;
-        int maxcount = taskcount > childcount ? taskcount : childcount;
+        int maxcount = rankcount > childcount ? rankcount : childcount;
         RankUserInfo info = null;
         GameObject item = null;
         var count = 0;
@@ -53,9 +53,9 @@ public class WinRankView : UIBase
                 item = RankContent.transform.GetChild(i).gameObject;            
             }
 
-            if (i < taskcount)
+            if (i < rankcount)
             {
-                info = Taskdatas.list[i];
+                info = rankdata.list[i];
                 item.GetComponent<RankItem>().UpdateUI(info);
                 item.SetActive(true);
             }
